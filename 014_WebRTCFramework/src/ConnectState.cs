@@ -1,0 +1,8 @@
+namespace WebRTCFramework
+{
+    public enum ConnectState
+    {
+        Closed,
+        Open
+    }
+}

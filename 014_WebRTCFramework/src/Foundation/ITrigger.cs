@@ -1,0 +1,10 @@
+namespace WebRTCFramework.Foundation
+{
+    public interface ITrigger
+    {
+        /// <summary>
+        /// Returns whether the trigger's action ran.
+        /// </summary>
+        bool Excute();
+    }
+}

@@ -1,0 +1,11 @@
+namespace WebRTCFramework.Server
+{
+    public enum ClientType
+    {
+        /// <summary>
+        /// The side that starts a call versus the side being called.
+        /// </summary>
+        Initiator,
+        Target,
+    }
+}

@@ -1,0 +1,11 @@
+namespace WebRTCFramework.Transport
+{
+    public enum DatapackType
+    {
+        Text,
+        Binary,
+        Request,
+        Response,
+        HeartBeat
+    }
+}
