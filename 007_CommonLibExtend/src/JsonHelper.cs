@@ -232,7 +232,7 @@ namespace CommonLibExtend
             {
                 // Here the path must resolve to a single array of strings; with several matches
                 // SelectToken throws and an empty string is returned.
-                var tokens = jToken.SelectToken(path)?.Value<List<string>>() ?? new List<string>();
+                var tokens = jToken.SelectToken(path)?.ToObject<List<string>>() ?? new List<string>();
                 if (tokens != null && tokens.Count > 0 && index < tokens.Count)
                 {
                     return tokens[index];
