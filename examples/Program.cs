@@ -12,6 +12,10 @@ namespace Examples
         {
             ["otp"] = Otp,
             ["xlspictures"] = XlsPictures,
+            ["licence"] = Licence,
+            ["gif"] = Gif,
+            ["spinnerchief"] = SpinnerChief,
+            ["xspinner"] = XSpinner,
         };
 
         public static int Main(string[] args)
