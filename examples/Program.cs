@@ -16,6 +16,7 @@ namespace Examples
             ["gif"] = Gif,
             ["spinnerchief"] = SpinnerChief,
             ["xspinner"] = XSpinner,
+            ["multilanguage"] = MultiLanguageWindow,
         };
 
         public static int Main(string[] args)

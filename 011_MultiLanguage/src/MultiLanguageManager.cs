@@ -146,6 +146,10 @@ namespace MultiLanguage
                 RightToLeft = "rtl".Equals(Path.GetFileName(path).Split('.')[1], StringComparison.OrdinalIgnoreCase);
             }
 
+            // Set before the static classes are refreshed, so their lookups already use the new
+            // language. Until here, GetText and Apply leave everything untouched.
+            IsSetLanguaged = true;
+
             // Static classes are refreshed on every call, even when loading is false.
             foreach (KeyValuePair<Type, IMultiLanguageControl> kvp in ControlMapping)
             {
@@ -155,8 +159,6 @@ namespace MultiLanguage
                     mlsc.Change(mlsc, null);
                 }
             }
-            // Set last. Until here, GetText and Apply leave everything untouched.
-            IsSetLanguaged = true;
         }
 
         /// <summary>
@@ -190,7 +192,7 @@ namespace MultiLanguage
             string[] dirs = Directory.GetDirectories(Path.GetDirectoryName(path));
             foreach (string dir in dirs)
             {
-                LoadLanguageFiles(dir + "\\" + file);
+                LoadLanguageFiles(Path.Combine(dir, file));
             }
         }
 
@@ -537,9 +539,9 @@ namespace MultiLanguage
             string[] filePaths = Directory.GetFiles(LanguageFolder).Where(ss => ss != path).ToArray();
             foreach (var filePath in filePaths)
             {
-                // WriteFile updates langItems in place, so a key missing from this file gets the
-                // value left by the previous file, not the source text.
-                WriteFile(langItems, filePath, removeUnexistKey);
+                // WriteFile updates the items in place, so each file gets its own copy and a key
+                // missing from it never takes another file's translation.
+                WriteFile(new Dictionary<string, string>(langItems), filePath, removeUnexistKey);
             }
 
             if (MessageBox.Show("语言配置文件生成，是否打开文件夹查看?", "询问", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)

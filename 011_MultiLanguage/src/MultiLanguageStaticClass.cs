@@ -132,9 +132,10 @@ namespace MultiLanguage
                 // Lookup key is the type's full name plus member name, e.g.
                 // "MultiLanguage.DemoMultiLanguage1.Name", matching the item names in the language
                 // file.
-                string str = MultiLanguageManager.GetText(staticClass.ClassType.FullName + "." + key);
-                // A null result means no translation, so the current text is kept.
-                if (str != null)
+                string fullKey = staticClass.ClassType.FullName + "." + key;
+                string str = MultiLanguageManager.GetText(fullKey);
+                // GetText gives the key back when there is no translation, so the current text is kept.
+                if (str != null && str != fullKey)
                     items[key] = str;
             }
             staticClass.ByDictionary(items);
