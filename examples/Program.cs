@@ -17,6 +17,7 @@ namespace Examples
             ["spinnerchief"] = SpinnerChief,
             ["xspinner"] = XSpinner,
             ["multilanguage"] = MultiLanguageWindow,
+            ["getemail"] = GetEmail,
         };
 
         public static int Main(string[] args)
