@@ -18,6 +18,7 @@ namespace Examples
             ["xspinner"] = XSpinner,
             ["multilanguage"] = MultiLanguageWindow,
             ["getemail"] = GetEmail,
+            ["update"] = Update,
         };
 
         public static int Main(string[] args)

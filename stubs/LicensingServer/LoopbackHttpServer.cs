@@ -47,7 +47,7 @@ namespace StandIns
                 TcpClient client;
                 try { client = listener.AcceptTcpClient(); }
                 catch { return; }
-                ThreadPool.QueueUserWorkItem(_ => Serve(client));
+                new Thread(() => Serve(client)) { IsBackground = true }.Start();
             }
         }
 
