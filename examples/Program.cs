@@ -19,6 +19,7 @@ namespace Examples
             ["multilanguage"] = MultiLanguageWindow,
             ["getemail"] = GetEmail,
             ["update"] = Update,
+            ["antdui"] = AntdUIWindow,
         };
 
         public static int Main(string[] args)

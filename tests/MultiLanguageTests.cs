@@ -26,7 +26,8 @@ namespace Tests
         {
             Directory.CreateDirectory(Path.Combine(Folder, "sub", "deeper"));
             Write("zh.json", new { OK = "确定", Hello = "你好", File = "文件", Open = "打开", Ready = "就绪", Tip = "提示" },
-                ("Page one", "页一"), ("Item A", "项目A"), ("Main window", "主窗口"), ("Tests.StaticTexts.Title", "标题"));
+                ("Page one", "页一"), ("Item A", "项目A"), ("Main window", "主窗口"), ("Tests.StaticTexts.Title", "标题"),
+                ("Tab one", "标签一"), ("Item B", "项目B"), ("Pick one", "选一个"), ("Details", "详情"));
             Write("sub/zh.json", new { Hello = "你好呀", Open = "打开了" });
             Write("sub/deeper/zh.json", new { Open = "打开吧" });
             Write("ar.rtl.json", new { OK = "حسنا" }, ("Main window", "النافذة"));
@@ -64,7 +65,7 @@ namespace Tests
                 Assert.Equal("文件", w.FileMenu.Text);
                 Assert.Equal("打开吧", w.OpenItem.Text);
                 Assert.Equal("页一", w.Page.Text);
-                Assert.Equal(new object[] { "项目A", "Item B" }, w.Combo.Items.Cast<object>().ToArray());
+                Assert.Equal(new object[] { "项目A", "项目B" }, w.Combo.Items.Cast<object>().ToArray());
                 Assert.Equal("就绪", w.Texts[0]);
                 Assert.Equal(RightToLeft.No, w.RightToLeft);
             });

@@ -28,6 +28,7 @@ namespace MultiLanguage4AntdUI
             // The chat list and message list types live in the AntdUI.Chat namespace.
             MultiLanguageManager.RegisterControl(typeof(AntdUI.Chat.ChatList), new MultilingualChatList());
             MultiLanguageManager.RegisterControl(typeof(AntdUI.Checkbox), new MultilingualCheckbox());
+            MultiLanguageManager.RegisterControl(typeof(AntdUI.Collapse), new MultilingualCollapse());
             MultiLanguageManager.RegisterControl(typeof(AntdUI.ColorPicker), new MultilingualColorPicker());
             MultiLanguageManager.RegisterControl(typeof(AntdUI.DatePicker), new MultilingualDatePicker());
             MultiLanguageManager.RegisterControl(typeof(AntdUI.DatePickerRange), new MultilingualDatePickerRange());

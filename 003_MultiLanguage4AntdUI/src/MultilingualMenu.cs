@@ -20,11 +20,19 @@ namespace MultiLanguage4AntdUI
             // for any other object.
             var menu = (Menu)control;
 
-            // Only the menu's own Text is translated here, looked up by its current value; a null
-            // result keeps it unchanged.
+            // The menu's own Text and each item's text are translated, looked up by their current
+            // values; a null result keeps a text unchanged.
             string textTL = MultiLanguageManager.GetText(menu.Text);
             if (textTL != null)
                 menu.Text = textTL;
+            if (menu.Items != null)
+            {
+                foreach (var item in menu.Items)
+                {
+                    var text = MultiLanguageManager.GetText(item.Text);
+                    if (text != null) item.Text = text;
+                }
+            }
         }
 
         /// <summary>
