@@ -20,6 +20,7 @@ namespace Examples
             ["getemail"] = GetEmail,
             ["update"] = Update,
             ["antdui"] = AntdUIWindow,
+            ["multilingual"] = MultilingualWindow,
         };
 
         public static int Main(string[] args)

@@ -173,7 +173,7 @@ namespace Multilingual {
                 }
             }
             if (chkFilterType.Checked) {
-                LanguageItemType type = cmbType.SelectedIndex == 1 ? LanguageItemType.Font : LanguageItemType.Text;
+                LanguageItemType type = cmbType.SelectedIndex == 1 ? LanguageItemType.Text : LanguageItemType.Font;
                 foreach (DataGridViewRow row in dgvLanguages.Rows) {
                     LanguageItem item = row.Tag as LanguageItem;
                     SetStatus(btn,row,item.LanguageItemType == type,2);
