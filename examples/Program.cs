@@ -21,6 +21,7 @@ namespace Examples
             ["update"] = Update,
             ["antdui"] = AntdUIWindow,
             ["multilingual"] = MultilingualWindow,
+            ["vps"] = Vps,
         };
 
         public static int Main(string[] args)

@@ -80,7 +80,7 @@ namespace SocketHelper
         /// <param name="varToDirectory">目标目录</param> 
         public static void CopyDirectory(String varFromDirectory, String varToDirectory)
         {
-            string director = varFromDirectory.Substring(varFromDirectory.LastIndexOf("\\") + 1); //获取文件夹名称
+            string director = Path.GetFileName(varFromDirectory); //获取文件夹名称
             string newDirector = varToDirectory + "\\" + director;
             if (varToDirectory.LastIndexOf("\\") == varToDirectory.Length - 1)
             {
@@ -92,7 +92,7 @@ namespace SocketHelper
             {
                 if (Directory.Exists(file))
                 {
-                    string filename = file.Substring(file.LastIndexOf("\\") + 1);
+                    string filename = Path.GetFileName(file);
                     string newFilePath = newDirector + "\\" + filename;
                     if (!Directory.Exists(newFilePath))
                     {
@@ -101,7 +101,7 @@ namespace SocketHelper
                     CopyDirectory(file, newDirector);
                 } else//说明是文件     就直接拷贝文件 
                 {
-                    string fileName = file.Substring(file.LastIndexOf("\\") + 1);
+                    string fileName = Path.GetFileName(file);
                     fileName = newDirector + "\\" + fileName;
                     if (!Directory.Exists(newDirector))
                     {
@@ -134,7 +134,7 @@ namespace SocketHelper
             {
                 if (Directory.Exists(file))
                 {
-                    string filename = file.Substring(file.LastIndexOf("\\") + 1);
+                    string filename = Path.GetFileName(file);
                     string newFilePath = newDirector + "\\" + filename;
                     if (!Directory.Exists(newFilePath))
                     {
@@ -144,7 +144,7 @@ namespace SocketHelper
                 }
                 else//说明是文件     就直接拷贝文件 
                 {
-                    string fileName = file.Substring(file.LastIndexOf("\\") + 1);
+                    string fileName = Path.GetFileName(file);
                     fileName = newDirector + "\\" + fileName;
                     if (!Directory.Exists(newDirector))
                     {
