@@ -22,6 +22,7 @@ namespace Examples
             ["antdui"] = AntdUIWindow,
             ["multilingual"] = MultilingualWindow,
             ["vps"] = Vps,
+            ["extensions"] = Extensions,
         };
 
         public static int Main(string[] args)

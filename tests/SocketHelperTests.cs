@@ -96,6 +96,12 @@ namespace Tests
         {
             var input = RandomFile(3 * 1024 * 1024 + 123);
             client.RunTaskOnVPS(Task("t-run", input), 120);
+            WaitForLog("lines of");
+            Thread.Sleep(2500);
+            // while the task runs (the client disconnects itself once no task is left)
+            client.GetStatusStatistics(out string status, out int sent, out int received, out int heartSent, out int heartReceived);
+            Assert.Equal("Connected", status);
+            Assert.True(sent > 3 && received > 3 && heartSent > 0 && heartReceived > 0, $"{sent} {received} {heartSent} {heartReceived}");
             Assert.True(done.WaitOne(120000));
             Assert.True(result.IsSuccess, result.ErrorMsg);
             Assert.Equal("t-run", result.TaskIdentification);
@@ -107,9 +113,6 @@ namespace Tests
                 Assert.Contains(logs, l => l.Contains($"counting {File.ReadAllLines(input).Length} lines of {new FileInfo(input).Length} bytes"));
                 Assert.Contains(logs, l => l.Contains("文件发送完成"));
             }
-            client.GetStatusStatistics(out string status, out int sent, out int received, out int heartSent, out int heartReceived);
-            Assert.Equal("Connected", status);
-            Assert.True(sent > 3 && received > 3 && heartSent > 0 && heartReceived > 0, $"{sent} {received} {heartSent} {heartReceived}");
             client.Disconnect();
         }
 

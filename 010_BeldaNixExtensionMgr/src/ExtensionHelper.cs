@@ -292,7 +292,9 @@ namespace BeldaNix.ExtensionMgr
                 {
                     try
                     {
-                        Image img = Image.FromStream(WebRequest.Create(iconUrl).GetResponse().GetResponseStream());
+                        // The response is read whole and closed, so it does not hold one of the host's
+                        // two connections and block the package downloads from the same server.
+                        Image img = Image.FromStream(new MemoryStream(new WebClient().DownloadData(iconUrl)));
                         if (img != null)
                             t = img;
                     }

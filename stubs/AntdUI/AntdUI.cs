@@ -1,6 +1,8 @@
 // Stand-in for the AntdUI WinForms control library (no registry serves it), with only the types and members
 // that 003_MultiLanguage4AntdUI and 010_BeldaNixExtensionMgr use. Each control derives from the nearest
 // System.Windows.Forms control and shows its Text (and its items' texts), so a window made of them is readable.
+using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Drawing;
 using System.Linq;
@@ -11,7 +13,7 @@ namespace AntdUI
     /// <summary>The common base of the drawn controls: paints its Text, then the lines of Extra.</summary>
     public class IControl : SWF.Control
     {
-        public IControl() { SetStyle(SWF.ControlStyles.ResizeRedraw | SWF.ControlStyles.OptimizedDoubleBuffer, true); }
+        public IControl() { SetStyle(SWF.ControlStyles.ResizeRedraw | SWF.ControlStyles.OptimizedDoubleBuffer | SWF.ControlStyles.SupportsTransparentBackColor, true); }
 
         protected virtual string[] Extra => new string[0];
 
@@ -41,10 +43,15 @@ namespace AntdUI
     public class IconState : IControl { }
     public class Image3D : IControl { }
     public class Pagination : IControl { }
-    public class Progress : IControl { }
     public class Rate : IControl { }
     public class Slider : IControl { }
-    public class Spin : IControl { }
+    public class Spin : IControl
+    {
+        public class Config
+        {
+            public string Text { get; set; }
+        }
+    }
     public class StackPanel : IControl { }
     public class Steps : IControl { }
     public class Switch : IControl { }
@@ -54,16 +61,139 @@ namespace AntdUI
     public class Tooltip : IControl { }
     public class Tree : IControl { }
 
-    public class Button : SWF.Button { }
+    public enum TType { None, Success, Info, Warn, Error }
+
+    public enum TAutoSize { None, Auto, Width, Height }
+
+    public enum TShapeProgress { Round, Circle }
+
+    public class BoolEventArgs : EventArgs
+    {
+        public BoolEventArgs(bool value) { Value = value; }
+        public bool Value { get; }
+    }
+
+    public delegate void BoolEventHandler(object sender, BoolEventArgs e);
+
+    /// <summary>Global settings.</summary>
+    public static class Config
+    {
+        public static bool IsDark { get; set; }
+    }
+
+    public class Button : SWF.Button
+    {
+        public new TAutoSize AutoSizeMode { get; set; }
+        public float BorderWidth { get; set; }
+        public bool Ghost { get; set; }
+        public int Radius { get; set; }
+    }
+
     public class Dropdown : Button { }
-    public class Label : SWF.Label { }
-    public class Panel : SWF.Panel { }
+
+    public class Label : SWF.Label
+    {
+        public TAutoSize AutoSizeMode { get; set; }
+    }
+
+    public class Panel : SWF.Panel
+    {
+        public int Radius { get; set; }
+        public int Shadow { get; set; }
+        public Color Back { get => BackColor; set => BackColor = value; }
+
+        /// <summary>Shows a busy text over the panel while action runs on a worker thread, then calls end.</summary>
+        public void Spin(Action<Spin.Config> action, Action end)
+        {
+            var config = new Spin.Config { Text = Text };
+            System.Threading.Tasks.Task.Run(() => action(config)).ContinueWith(t => { if (end != null) BeginInvoke(end); });
+        }
+    }
+
     public class Checkbox : SWF.CheckBox { }
-    public class Radio : SWF.RadioButton { }
+
+    /// <summary>A radio button whose CheckedChanged hands on the new value.</summary>
+    public class Radio : SWF.RadioButton
+    {
+        public new TAutoSize AutoSizeMode { get; set; }
+        public new event BoolEventHandler CheckedChanged;
+
+        protected override void OnCheckedChanged(EventArgs e)
+        {
+            base.OnCheckedChanged(e);
+            CheckedChanged?.Invoke(this, new BoolEventArgs(Checked));
+        }
+    }
+
+    /// <summary>A progress bar: Value from 0 to 1, painted as a filled bar with the percentage.</summary>
+    public class Progress : IControl
+    {
+        private float value;
+        public int Radius { get; set; }
+        public TShapeProgress Shape { get; set; }
+        public float ValueRatio { get; set; }
+        public float Value { get => value; set { this.value = Math.Max(0, Math.Min(1, value)); Invalidate(); } }
+        protected override string[] Extra => new[] { (Value * 100).ToString("f0") + "%" };
+
+        protected override void OnPaint(SWF.PaintEventArgs e)
+        {
+            e.Graphics.FillRectangle(Brushes.LightGreen, 0, 0, Width * Value, Height);
+            base.OnPaint(e);
+        }
+    }
+
+    /// <summary>A message box: Modal.open answers DialogResult.OK for OK (when OnOk agrees) and DialogResult.No for
+    /// Cancel or closing.</summary>
+    public static class Modal
+    {
+        public class Config
+        {
+            public Config(SWF.Form form, string title, string content, TType icon)
+            {
+                Form = form;
+                Title = title;
+                Content = content;
+                Icon = icon;
+            }
+
+            public SWF.Form Form { get; }
+            public string Title { get; }
+            public string Content { get; }
+            public TType Icon { get; }
+            public string OkText { get; set; } = "OK";
+            /// <summary>Null hides the Cancel button.</summary>
+            public string CancelText { get; set; } = "Cancel";
+            public Func<Config, bool> OnOk { get; set; }
+        }
+
+        public static SWF.DialogResult open(Config config)
+        {
+            using (var dialog = new SWF.Form { Text = config.Title, Name = "AntdUIModal", ClientSize = new Size(380, 150), StartPosition = SWF.FormStartPosition.CenterParent,
+                FormBorderStyle = SWF.FormBorderStyle.FixedDialog, MaximizeBox = false, MinimizeBox = false, ShowInTaskbar = false })
+            {
+                var text = new SWF.Label { Name = "content", Text = (config.Icon == TType.None ? "" : config.Icon + ": ") + config.Content, Dock = SWF.DockStyle.Fill, Padding = new SWF.Padding(12) };
+                var buttons = new SWF.FlowLayoutPanel { Dock = SWF.DockStyle.Bottom, Height = 40, FlowDirection = SWF.FlowDirection.RightToLeft };
+                var ok = new SWF.Button { Name = "ok", Text = config.OkText };
+                ok.Click += (s, e) => { if (config.OnOk == null || config.OnOk(config)) dialog.DialogResult = SWF.DialogResult.OK; };
+                buttons.Controls.Add(ok);
+                if (config.CancelText != null)
+                {
+                    var cancel = new SWF.Button { Name = "cancel", Text = config.CancelText, DialogResult = SWF.DialogResult.No };
+                    buttons.Controls.Add(cancel);
+                }
+                dialog.Controls.Add(text);
+                dialog.Controls.Add(buttons);
+                var result = config.Form != null && !config.Form.IsDisposed ? dialog.ShowDialog(config.Form) : dialog.ShowDialog();
+                return result == SWF.DialogResult.OK ? SWF.DialogResult.OK : SWF.DialogResult.No;
+            }
+        }
+    }
 
     /// <summary>A text box with a placeholder, shown as its tool tip.</summary>
     public class Input : SWF.TextBox
     {
+        public int Radius { get; set; }
+
         readonly SWF.ToolTip tip = new SWF.ToolTip();
         string placeholderText;
 
@@ -75,7 +205,17 @@ namespace AntdUI
     }
 
     public class InputNumber : Input { }
-    public class Select : Input { }
+    public class Select : Input
+    {
+        public List<object> Items { get; } = new List<object>();
+
+        /// <summary>Shows the item at the index.</summary>
+        public int SelectedIndex
+        {
+            get => Items.IndexOf(Text);
+            set => Text = value >= 0 && value < Items.Count ? Items[value]?.ToString() : "";
+        }
+    }
     public class SelectMultiple : Input { }
     public class DatePicker : Input { }
     public class DatePickerRange : Input { }
@@ -143,6 +283,8 @@ namespace AntdUI
         public bool ShowButton { get; set; }
         public string SubText { get; set; }
         public bool MaximizeBox { get; set; } = true;
+        public bool MinimizeBox { get; set; } = true;
+        public bool ShowIcon { get; set; } = true;
         protected override string[] Extra => new[] { SubText };
     }
 }

@@ -26,13 +26,16 @@ namespace StandIns
     public class LoopbackHttpServer : IDisposable
     {
         readonly TcpListener listener;
-        readonly Func<HttpRequestData, string> handler;
+        readonly Func<HttpRequestData, byte[]> handler;
 
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
         public string ProxyUrl => "http://127.0.0.1:" + Port + "/";
 
         /// <summary>Listens on 127.0.0.1:port (0 picks a free port) and answers each request with handler's text.</summary>
-        public LoopbackHttpServer(int port, Func<HttpRequestData, string> handler)
+        public LoopbackHttpServer(int port, Func<HttpRequestData, string> handler) : this(port, r => Encoding.UTF8.GetBytes(handler(r) ?? "")) { }
+
+        /// <summary>Listens on 127.0.0.1:port (0 picks a free port) and answers each request with handler's bytes.</summary>
+        public LoopbackHttpServer(int port, Func<HttpRequestData, byte[]> handler)
         {
             this.handler = handler;
             listener = new TcpListener(IPAddress.Loopback, port);
@@ -80,7 +83,7 @@ namespace StandIns
                             read += n;
                         }
                     }
-                    var body = Encoding.UTF8.GetBytes(handler(request) ?? "");
+                    var body = handler(request) ?? new byte[0];
                     Write(stream, "HTTP/1.1 200 OK\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
                     stream.Write(body, 0, body.Length);
                 }

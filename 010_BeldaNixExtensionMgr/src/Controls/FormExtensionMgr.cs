@@ -8,7 +8,6 @@ namespace BeldaNix.ExtensionMgr.Controls
 
     using BeldaNix.ExtensionMgr;
     using BeldaNix.ExtensionMgr.Utils;
-    using BeldaNix.ExtensionMgr.UCs;
 
     public partial class FormExtensionMgr : Form
     {

@@ -20,7 +20,7 @@ namespace BeldaNix.ExtensionMgr.Utils
             if(funcChangeFont!=null) _funcChangeFont = funcChangeFont;
         }
 
-        internal static string Translate(string text)
+        internal static string Translate(this string text)
         {
             if (_funcTranslate != null)
                 return _funcTranslate.Invoke(text);

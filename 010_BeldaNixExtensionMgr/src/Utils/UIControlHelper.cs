@@ -35,7 +35,7 @@ namespace BeldaNix.ExtensionMgr.Utils
         /// <summary>
         /// Runs through RunInvokeMethod so it can be called from a worker thread.
         /// </summary>
-        public static void ShowMessage(Form form, string title, string content, TType type, string okText)
+        public static void ShowMessage(this Form form, string title, string content, TType type, string okText)
         {
             form.RunInvokeMethod(() =>
             {
