@@ -23,6 +23,7 @@ namespace Examples
             ["multilingual"] = MultilingualWindow,
             ["vps"] = Vps,
             ["extensions"] = Extensions,
+            ["browserapi"] = BrowserApi,
         };
 
         public static int Main(string[] args)

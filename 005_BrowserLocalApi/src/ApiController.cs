@@ -1,6 +1,6 @@
 using BrowserLocalApi.Func;
 using BrowserLocalApi.Models;
-using BrowserLocalApi.Tool;
+using CommonLibExtend;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -111,7 +111,7 @@ namespace BrowserLocalApi
         {
             profiles = null;
             error = "";
-            if (FuncFindBrowser == null)
+            if (FuncGetProfileList == null)
             {
                 error = ContextHelper._methodIsNotRealized;
                 return false;
@@ -145,7 +145,7 @@ namespace BrowserLocalApi
         internal static bool HumanSimulator(int browserId, string selector, int duration, out string error)
         {
             error = "";
-            if (FuncCreateProfile == null)
+            if (FuncHumanSimulator == null)
             {
                 error = ContextHelper._methodIsNotRealized;
                 return false;
@@ -342,6 +342,23 @@ namespace BrowserLocalApi
                             break;
                         case "HUMANSIMULATOR":
                             apiResult = BrowserHelper.HumanSimulator(JsonHelper.JsonDeserializeFromString<Param_Browser_HumanSimulator>(data, out error));
+                            break;
+                        case "ACTIVE":
+                            apiResult = BrowserHelper.Active(JsonHelper.JsonDeserializeFromString<Param_Browser_Active>(data, out error));
+                            break;
+                        default:
+                            apiResult = new ApiResult { error = ContextHelper._methodIsNotFound };
+                            break;
+                    }
+                    break;
+                case "VERIFY":
+                    switch (function.ToUpper())
+                    {
+                        case "PLUGIN":
+                            var verify = JsonHelper.JsonDeserializeFromString<Param_Verify>(data, out error);
+                            if (verify == null) apiResult = new ApiResult { error = ContextHelper._nullParameter };
+                            else if (AuthVerifyPlugin(verify.key, out string verifyResult, out error)) apiResult = new ApiResult { success = true, result = verifyResult };
+                            else apiResult = new ApiResult { error = error };
                             break;
                         default:
                             apiResult = new ApiResult { error = ContextHelper._methodIsNotFound };

@@ -380,7 +380,8 @@ namespace BrowserLocalApi.Func
                         return b3.Browser.GetLocalStorage(info.Key);
                     });
                     result.success = ibResult.Success;
-                    if (!ibResult.Success) result.error = ibResult.Error;
+                    if (ibResult.Success) result.result = ibResult.Data;
+                    else result.error = ibResult.Error;
                 }
                 else result.error = error;
             }
@@ -1040,7 +1041,7 @@ namespace BrowserLocalApi.Func
                         switch (info.operateType)
                         {
                             case operate.Event:
-                                b2.ElementOperate(info.searchElement.selector, info.eventName, info.searchElement.index, info.searchElement.isXPath, info.searchElement.searchAllIframe);
+                                bResult = b2.ElementOperate(info.searchElement.selector, info.eventName, info.searchElement.index, info.searchElement.isXPath, info.searchElement.searchAllIframe);
                                 break;
                             case operate.Click:
                                 bResult = b2.ClickElementJs(info.searchElement.selector, info.searchElement.index, info.searchElement.searchAllIframe, info.searchElement.isXPath);
@@ -1078,7 +1079,7 @@ namespace BrowserLocalApi.Func
                         switch (info.operateType)
                         {
                             case operate.Event:
-                                b3.Browser.ElementOperate(info.searchElement.selector, info.eventName, info.searchElement.index, info.searchElement.isXPath, info.searchElement.searchAllIframe);
+                                bResult = b3.Browser.ElementOperate(info.searchElement.selector, info.eventName, info.searchElement.index, info.searchElement.isXPath, info.searchElement.searchAllIframe);
                                 break;
                             case operate.Click:
                                 bResult = b3.Browser.ClickElementJs(info.searchElement.selector, info.searchElement.index, info.searchElement.searchAllIframe, info.searchElement.isXPath);
