@@ -83,6 +83,12 @@ namespace StandIns
             throw new NoSuchElementException("No element " + selector + " at index " + index);
         }
 
+        /// <summary>Outside an iframe call, back to the page from the frame a search left the driver in.</summary>
+        private void Frame(bool inIframe)
+        {
+            if (!inIframe) driver.SwitchTo().DefaultContent();
+        }
+
         private void ForEachTab(Action<string> action)
         {
             foreach (var handle in driver.WindowHandles.ToList())
@@ -209,7 +215,7 @@ namespace StandIns
 
         public BrowserResult ExecuteJs(string js, bool inIframe) => Run(() =>
         {
-            if (!inIframe) driver.SwitchTo().DefaultContent();
+            Frame(inIframe);
             return Script(js)?.ToString();
         });
 
@@ -225,13 +231,13 @@ namespace StandIns
             return false;
         }
 
-        public BrowserResult GetPageHtml(bool inIframe) => Run(() => driver.PageSource);
+        public BrowserResult GetPageHtml(bool inIframe) => Run(() => { Frame(inIframe); return driver.PageSource; });
 
-        public BrowserResult GetPageTitle(bool inIframe) => Run(() => driver.Title);
+        public BrowserResult GetPageTitle(bool inIframe) => Run(() => { Frame(inIframe); return driver.Title; });
 
-        public BrowserResult GetPageBodyHtml(bool inIframe) => Run(() => Script("return document.body.innerHTML;"));
+        public BrowserResult GetPageBodyHtml(bool inIframe) => Run(() => { Frame(inIframe); return Script("return document.body.innerHTML;"); });
 
-        public BrowserResult GetPageUrl(bool inIframe) => Run(() => driver.Url);
+        public BrowserResult GetPageUrl(bool inIframe) => Run(() => { Frame(inIframe); return driver.Url; });
 
         /// <summary>A property of the element: "text" is its visible text, else the DOM property or the attribute.</summary>
         private static string Read(IWebElement element, string property)

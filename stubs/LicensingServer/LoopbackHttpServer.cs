@@ -84,7 +84,7 @@ namespace StandIns
                         }
                     }
                     var body = handler(request) ?? new byte[0];
-                    Write(stream, "HTTP/1.1 200 OK\r\nContent-Type: text/plain; charset=utf-8\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
+                    Write(stream, "HTTP/1.1 200 OK\r\nContent-Type: " + (request.Path.EndsWith(".html") ? "text/html" : "text/plain") + "; charset=utf-8\r\nContent-Length: " + body.Length + "\r\nConnection: close\r\n\r\n");
                     stream.Write(body, 0, body.Length);
                 }
                 catch (IOException) { }
