@@ -17,7 +17,7 @@ namespace Tests
         static string WithProxy(string proxyUrl, Func<string> call)
         {
             var saved = WebRequest.DefaultWebProxy;
-            WebRequest.DefaultWebProxy = new WebProxy(proxyUrl);
+            WebRequest.DefaultWebProxy = new WebProxy(proxyUrl, true);
             try { return call(); }
             finally { WebRequest.DefaultWebProxy = saved; }
         }
@@ -88,7 +88,7 @@ namespace Tests
             using (var server = SpinnerChiefServer.Start(0))
             {
                 var saved = WebRequest.DefaultWebProxy;
-                WebRequest.DefaultWebProxy = new WebProxy(server.ProxyUrl);
+                WebRequest.DefaultWebProxy = new WebProxy(server.ProxyUrl, true);
                 try
                 {
                     Assert.Equal("A fast car, a big home, a fast car",

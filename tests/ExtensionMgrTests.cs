@@ -237,6 +237,46 @@ namespace Tests
         }
 
         [Fact]
+        public void Add_from_a_chrome_web_store_url_identifies_and_downloads_it_through_the_proxy_setting()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "store-" + Guid.NewGuid().ToString("N"))).FullName;
+            var id = "abcdefghijklmnopabcdefghijklmnop";
+            Directory.Move(ExtensionHost.MakeExtension("Store Ext"), Path.Combine(root, id));
+            var pem = Path.Combine(root, "c.pem");
+            var pfx = Path.Combine(root, "c.pfx");
+            foreach (var args in new[] { $"req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=stand-in -keyout \"{root}/k.pem\" -out \"{pem}\"",
+                $"pkcs12 -export -out \"{pfx}\" -inkey \"{root}/k.pem\" -in \"{pem}\" -passout pass:x -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1" })
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("openssl", args) { UseShellExecute = false, RedirectStandardError = true }).WaitForExit();
+            ExtensionHost.Init(new Dictionary<string, ExtensionInfo>(), new Dictionary<string, bool>());
+
+            var savedProxy = WebRequest.DefaultWebProxy;
+            var savedCheck = ServicePointManager.ServerCertificateValidationCallback;
+            using (var store = ChromeWebStore.Start(0, root, new System.Security.Cryptography.X509Certificates.X509Certificate2(pfx, "x")))
+            {
+                WebRequest.DefaultWebProxy = new WebProxy(store.ProxyUrl, true);
+                ServicePointManager.ServerCertificateValidationCallback = (s, c, ch, e) => true; // the certificate made for this run
+                try
+                {
+                    var url = "https://chromewebstore.google.com/detail/store-ext/" + id;
+                    Assert.True(ExtensionHelper.CheckChromeExtension(url, out string title, out string description, out string image, out string eid, out string error), error);
+                    Assert.Equal(("Store Ext", "Store Ext does tests", id), (title, description, eid));
+                    Assert.Equal("https://chromewebstore.google.com/icon/" + id + ".png", image);
+                    Assert.NotNull(ExtensionHelper.GetExtensionIcon(id, image));
+
+                    Assert.True(ExtensionHelper.AddLocalExtension(ExtensionEntity.FromUrl(url, title, description, image, eid), out error), error);
+                    using (var zip = ZipFile.OpenRead(ExtensionHost.Package(id)))
+                        Assert.Contains("manifest.json", zip.Entries.Select(e => e.FullName));
+                    Assert.Contains("Store Ext", ExtensionHost.Config("local"));
+                }
+                finally
+                {
+                    WebRequest.DefaultWebProxy = savedProxy;
+                    ServicePointManager.ServerCertificateValidationCallback = savedCheck;
+                }
+            }
+        }
+
+        [Fact]
         public void A_download_shows_its_progress_window_and_cancel_deletes_the_partial_file()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
