@@ -14,7 +14,7 @@ namespace Tests
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "mail-" + Guid.NewGuid().ToString("N"));
         public readonly int Imap, Imaps, Pop3, Pop3s;
 
-        static int FreePort()
+        public static int FreePort()
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();

@@ -24,10 +24,7 @@ namespace Tests
 
         public VpsAgent()
         {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            Port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            Port = MailServer.FreePort();
             var examples = Path.GetDirectoryName(MailServer.Repo("examples/bin/Debug/net48/Examples.exe"));
             Directory.CreateDirectory(folder);
             foreach (var file in Directory.GetFiles(examples)) File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
@@ -162,7 +159,7 @@ namespace Tests
         {
             using (var lost = new VpsAgent())
             {
-                var server = ServerHelper.CreateServer(FreePort());
+                var server = ServerHelper.CreateServer(MailServer.FreePort());
                 Assert.True(server.StartListen());
                 server.GetStatusStatistics(out string status, out _, out _, out _, out _);
                 Assert.Equal("StartListening", status);
@@ -181,15 +178,6 @@ namespace Tests
                 Assert.Equal("与远程服务器的连接已经断开", result.ErrorMsg);
                 client.Disconnect();
             }
-        }
-
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
         }
     }
 }
