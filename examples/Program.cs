@@ -24,6 +24,7 @@ namespace Examples
             ["vps"] = Vps,
             ["extensions"] = Extensions,
             ["browserapi"] = BrowserApi,
+            ["webrtc"] = WebRtc,
         };
 
         public static int Main(string[] args)

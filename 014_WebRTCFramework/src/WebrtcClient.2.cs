@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
-using WebRTCFramework.Common;
 using WebRTCFramework.MediaTrackSource;
 using WebRTCFramework.Models.Message;
 
@@ -158,14 +157,15 @@ namespace WebRTCFramework
             MediaTrackSourceCenter.MediaTrackSourceScreen.OnVideoFrameRequest -= MediaTrackSourceScreen_OnVideoFrameRequest;
             Close();
             // Runs the handler once if set, then every handler is released.
-            ea?.Invoke();
+            Disposed?.Invoke();
 
-            ea = null;
-            dt = null;
-            dv = null;
-            dw = null;
-            dx = null;
-            dz = null;
+            Disposed = null;
+            SignalingSendMessage = null;
+            ConnectStateChanged = null;
+            DataChannelBytesReceived = null;
+            DataChannelStateChanged = null;
+            VideoFrameReady = null;
+            VideoFrameRequest = null;
         }
     }
 }

@@ -65,7 +65,7 @@ namespace WebRTCFramework
                     rtcDataChannel.Dispose();
                 };
             };
-            rtcPeerConnection.OnDataChannelStateChanged += rtcDataChannel =>
+            rtcPeerConnection.OnDataChannelStateChange += rtcDataChannel =>
             {
                 switch (rtcDataChannel.DataChannel.State)
                 {
@@ -126,8 +126,10 @@ namespace WebRTCFramework
 
             peerConnection.VideoTrackAdded += track =>
             {
+                var recvFrame = new RecvFrame { track = track, webrtcClient = this, rtcPeerConnection = rtcPeerConnection };
                 track.Argb32VideoFrameReady += (in Argb32VideoFrame frame) =>
                 {
+                    recvFrame.ExcuteDataRecv(frame);
                 };
             };
 
@@ -137,14 +139,14 @@ namespace WebRTCFramework
                 // the cast depends on the order of DataType.
                 var dataType = (DataType)(sdpMessage.Type == SdpMessageType.Offer ? 0 : 1);
                 // The SDP type is sent lower-cased, for example "offer" or "answer".
-                var m = new d<string, string>(sdpMessage.Type.ToString().ToLower(), sdpMessage.Content);
+                var m = new { type = sdpMessage.Type.ToString().ToLower(), sdp = sdpMessage.Content };
                 var target = new MessageTarget(rtcPeerConnection.Room, rtcPeerConnection.From, rtcPeerConnection.To, m, dataType);
                 SignalingSendMessage(this, new SignalingSendMessageEventArgs(JsonConvert.SerializeObject(target)));
             };
 
             peerConnection.IceCandidateReadytoSend += iceCandidate =>
             {
-                var m = new c<string, string, int>(iceCandidate.Content, iceCandidate.SdpMid, iceCandidate.SdpMlineIndex);
+                var m = new { candidate = iceCandidate.Content, sdpMid = iceCandidate.SdpMid, sdpMLineIndex = iceCandidate.SdpMlineIndex };
                 var target = new MessageTarget(rtcPeerConnection.Room, rtcPeerConnection.From, rtcPeerConnection.To, m, DataType.Candidate);
                 SignalingSendMessage(this, new SignalingSendMessageEventArgs(JsonConvert.SerializeObject(target)));
             };

@@ -15,7 +15,7 @@ namespace WebRTCFramework
         /// and data channels to offer. Only a Server-type connection adds data channels and
         /// transceivers; any other type only gets local tracks and signaling handlers.
         /// </summary>
-        public async Task<RTCPeerConnection> CreateRTCPeerConnection(Room room, Client client, ClientType clientType)
+        public async Task<RTCPeerConnection> CreatePeerConnection(RoomInfo room, ClientInfo client, ClientType clientType)
         {
             var webrtcDataType = this.ClientInfo.WebrtcDataType;
             if (this.ConnectRequest != null)
@@ -42,7 +42,7 @@ namespace WebRTCFramework
             if ((room == null || room.WebrtcDataType.HasFlag(WebrtcDataType.Data))
                 && webrtcDataType.HasFlag(WebrtcDataType.Data)
                 && client.WebrtcDataType.HasFlag(WebrtcDataType.Data)
-                && clientType == ClientType.Server)
+                && clientType == ClientType.Initiator)
             {
                 isCreateDataChannel = true;
             }
@@ -51,26 +51,26 @@ namespace WebRTCFramework
             // requesting screen gets a transceiver even when this side sends nothing on it.
             if ((room == null || room.WebrtcDataType.HasFlag(WebrtcDataType.Screen))
                 && (webrtcDataType.HasFlag(WebrtcDataType.Screen) || client.WebrtcDataType.HasFlag(WebrtcDataType.Screen))
-                && clientType == ClientType.Server)
+                && clientType == ClientType.Initiator)
             {
                 isAddingScreen = true;
             }
 
             if ((room == null || room.WebrtcDataType.HasFlag(WebrtcDataType.Camera))
                 && (webrtcDataType.HasFlag(WebrtcDataType.Camera) || client.WebrtcDataType.HasFlag(WebrtcDataType.Camera))
-                && clientType == ClientType.Server)
+                && clientType == ClientType.Initiator)
             {
                 isAddingCamera = true;
             }
 
             if ((room == null || room.WebrtcDataType.HasFlag(WebrtcDataType.Audio))
                 && (webrtcDataType.HasFlag(WebrtcDataType.Audio) || client.WebrtcDataType.HasFlag(WebrtcDataType.Audio))
-                && clientType == ClientType.Server)
+                && clientType == ClientType.Initiator)
             {
                 isAddingAudio = true;
             }
 
-            var peer_config = new PeerConnectionConfiguration();
+            var peer_config = new Microsoft.MixedReality.WebRTC.PeerConnectionConfiguration();
 
             // Handlers may fill in ICE servers and other settings; this must run before
             // InitializeAsync, which consumes the configuration.
@@ -82,16 +82,7 @@ namespace WebRTCFramework
             var clientInfo = this.ClientInfo;
 
             var rtcPeerConnection = new RTCPeerConnection(peerConnection, room, clientInfo, client, clientType);
-            // Every ICE state change is passed to DestroyCallback, which decides from the state
-            // whether to tear the connection down.
-            peerConnection.IceStateChanged += (IceConnectionState newState) =>
-            {
-                rtcPeerConnection.DestroyCallback(newState);
-            };
-
-            rtcPeerConnection.OnDataChannelStateChange += (RTCDataChannel rtcDataChannel, DataChannel.ChannelState channelState) =>
-            {
-            };
+            rtcPeerConnection.ScreenFPS = this.ScreenFPS;
 
             if (isCreateDataChannel)
             {
@@ -103,11 +94,13 @@ namespace WebRTCFramework
                     // Ordered and reliable, so messages arrive once and in sequence.
                     var rtcWebrtcDataChannelLocal = await peerConnection.AddDataChannelAsync($"data_channel_{negotiatedDataChannelCount}", ordered: true, reliable: true);
                     var rtcDataChannel = new RTCDataChannel(rtcPeerConnection, rtcWebrtcDataChannelLocal);
-                    rtcDataChannel.OnMessageReceived += (byte[] content) =>
+                    rtcDataChannel.OnMessageReceived += (sender, bytes, datapackType) =>
                     {
+                        DataChannelBytesReceived?.Invoke(this, new DataChannelBytesEventArgs(rtcDataChannel, datapackType, bytes));
                     };
-                    rtcPeerConnection.OnClosed += () =>
+                    rtcPeerConnection.OnClosed += m =>
                     {
+                        rtcDataChannel.Dispose();
                     };
                 }
             }
@@ -254,45 +247,15 @@ namespace WebRTCFramework
             {
             };
 
-            if (clientType == ClientType.Server)
+            if (clientType == ClientType.Initiator)
             {
                 peerConnection.RenegotiationNeeded += () =>
                 {
                 };
             }
 
-            void OnIceCandidateReadytoSend(IceCandidate candidate)
-            {
-                rtcPeerConnection.SendCandidate(candidate.Content, candidate.SdpMlineIndex, candidate.SdpMid);
-            }
-
-            void OnLocalSdpReadytoSend(SdpMessage message)
-            {
-                // Each local offer or answer is forwarded together with this client's promise
-                // source, so the exchange for this client can be completed when the reply arrives.
-                rtcPeerConnection.SendLocalSdp(SdpMessage.TypeToString(message.Type), message.Content, client.SdpTypeExchangePromiseEventSource);
-            }
-
-            peerConnection.IceCandidateReadytoSend += OnIceCandidateReadytoSend;
-            peerConnection.LocalSdpReadytoSend += OnLocalSdpReadytoSend;
-
-            // Signaling handlers are detached on closing, so that no candidates or SDP are sent
-            // for a connection that is shutting down.
-            rtcPeerConnection.OnClosing += () =>
-            {
-                peerConnection.IceCandidateReadytoSend -= OnIceCandidateReadytoSend;
-                peerConnection.LocalSdpReadytoSend -= OnLocalSdpReadytoSend;
-            };
-
-            rtcPeerConnection.OnClosed += () =>
-            {
-                // The list is shared across connections and callbacks on other threads, so every
-                // add and remove locks its SyncRoot.
-                lock (((System.Collections.ICollection)this.PeerConnections).SyncRoot)
-                {
-                    this.PeerConnections.Remove(rtcPeerConnection);
-                }
-            };
+            // The signalling, data-channel, track and close handlers are wired in OnConnected.
+            OnConnected(rtcPeerConnection, room, client, trackScreen, transceiverScreen, trackCamera, transceiverCamera, transceiverAudio, trackAudio, peerConnection);
 
             // The connection is registered only after all handlers are wired, so an early close
             // removes an entry that is already fully set up.

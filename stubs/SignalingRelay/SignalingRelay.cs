@@ -55,7 +55,7 @@ namespace StandIns
             JObject message;
             try { message = JObject.Parse(text); }
             catch { return; }
-            string Identity(string field) => (string)message[field]?["Identity"];
+            string Identity(string field) => (string)(message[field] as JObject)?["Identity"];
             string sender = Identity("From") ?? Identity("Client");
             var targets = new List<string>();
             lock (members)

@@ -114,7 +114,7 @@ namespace WebRTCFramework.Foundation
             {
                 await Task.Run(() =>
                 {
-                    while (State != RunState.Stopped)
+                    while (State != RunState.Stop)
                     {
                         if (cancellationToken.IsCancellationRequested)
                         {

@@ -103,7 +103,7 @@ namespace WebRTCFramework.Foundation
             }
             for (int i = 0; i < hashs.Length; i++)
             {
-                retString += hashs[i].ToString("X");
+                retString += hashs[i].ToString("X2");
             }
             return retString;
         }

@@ -126,7 +126,7 @@ namespace WebRTCFramework.Foundation
             {
                 while (true)
                 {
-                    if (State != RunState.Stopped) break;
+                    if (State != RunState.Stop) break;
                     if (cancellationToken.IsCancellationRequested) break;
                     System.Threading.Thread.Sleep(10);
                 }

@@ -45,7 +45,7 @@ namespace WebRTCFramework.MediaTrackSource
     /// </summary>
     public class MediaTrackSourceCamera : MediaTrackSourceBase<VideoTrackSource>
     {
-        public VideoTrackSource GetTrackSource(double? fps)
+        public VideoTrackSource GetTrackSource(double? fps = null)
         {
             _semaphore.Wait();
             try

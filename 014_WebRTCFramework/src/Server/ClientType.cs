@@ -1,4 +1,4 @@
-namespace WebRTCFramework.Server
+namespace WebRTCFramework
 {
     public enum ClientType
     {

@@ -52,7 +52,7 @@ namespace WebRTCFramework.Server.Handler
         #endregion
         public override void Process(RequestCenterItem  pipeLineItem)
         {
-            if (pipeLineItem.DataType == DatapackType.Request)
+            if (pipeLineItem.DataType == DataType.Request)
             {
                 // Not awaited, so Process returns at once and several requests can run at the same
                 // time. HandleRequest catches its own failures and always answers on the channel.
@@ -95,7 +95,7 @@ namespace WebRTCFramework.Server.Handler
                 string msgOutput = "执行请求失败";
                 if (DebugMode)
                 {
-                    msgOutput = $"{msgOutput}\r\n{Tools.FormatException(ex)}\r\n请求内容：{msg}";
+                    msgOutput = $"{msgOutput}\r\n{Foundation.Tools.FormatException(ex)}\r\n请求内容：{msg}";
                 }
                 // The failure response is built from the request so the caller can still match it
                 // by RequestId.
@@ -228,7 +228,7 @@ namespace WebRTCFramework.Server.Handler
         #region 控制器映射
         private static void MapController(Type type)
         {
-            if (!typeof(Controller).IsAssignableFrom(type))
+            if (!typeof(Internal.Controller).IsAssignableFrom(type))
             {
                 return;
             }
@@ -269,7 +269,7 @@ namespace WebRTCFramework.Server.Handler
         {
             // Only public types are scanned, so non-public controllers are never mapped.
             Type[] types = assembly.GetExportedTypes();
-            var baseType = typeof(Controller);
+            var baseType = typeof(Internal.Controller);
             for (int i = 0; i < types.Length; i++)
             {
                 Type type = types[i];

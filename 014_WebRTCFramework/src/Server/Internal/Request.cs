@@ -14,7 +14,9 @@ namespace WebRTCFramework.Server.Internal
         public delegate void ErrorHandler(string message);
         public delegate void ResponseHandler(Response response);
 
+        [JsonIgnore]
         public ResponseHandler OnResponse;
+        [JsonIgnore]
         public ErrorHandler OnError;
 
         internal ErrorHandler OnTimeout;
@@ -50,12 +52,14 @@ namespace WebRTCFramework.Server.Internal
         private ContentType _contentType;
         private int _timeout;
         private Dictionary<string, string> _queryString;
+        [JsonIgnore]
         public CancellationTokenSource CtsCancel
         {
             get => _ctsCancel;
             set => _ctsCancel = value;
         }
 
+        [JsonIgnore]
         public CancellationTokenSource CtsTimeout
         {
             get => _ctsTimeout;

@@ -43,6 +43,7 @@ namespace WebRTCFramework.Server.Internal
         /// 응답정보
         /// </summary>
         /// <param name="request"></param>
+        [JsonConstructor]
         public Response(Request request)
         {
             // A null request is accepted and leaves RequestId null, so a reply can still be built
