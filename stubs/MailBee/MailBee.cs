@@ -16,6 +16,34 @@ namespace MailBee
     {
         public static string LicenseKey { get; set; }
     }
+
+    /// <summary>What the POP3 and IMAP clients share: connect (TLS on connect or plain), log in, disconnect.</summary>
+    public abstract class MailClient<T> where T : MailService, new()
+    {
+        protected readonly T client = new T { ServerCertificateValidationCallback = (s, c, h, e) => true };
+
+        public MailBee.Security.SslStartupMode SslMode { get; set; }
+
+        public bool Connect(string server, int port)
+        {
+            client.Connect(server, port, SslMode == MailBee.Security.SslStartupMode.OnConnect ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.None);
+            return true;
+        }
+
+        public bool Login(string accountName, string password)
+        {
+            client.Authenticate(accountName, password);
+            return true;
+        }
+
+        public bool IsConnected => client.IsConnected;
+
+        public bool Disconnect()
+        {
+            client.Disconnect(true);
+            return true;
+        }
+    }
 }
 
 namespace MailBee.Security
@@ -58,23 +86,8 @@ namespace MailBee.Pop3Mail
 {
     using MailBee.Mime;
 
-    public class Pop3
+    public class Pop3 : MailClient<Pop3Client>
     {
-        readonly Pop3Client client = new Pop3Client { ServerCertificateValidationCallback = (s, c, h, e) => true };
-
-        public Security.SslStartupMode SslMode { get; set; }
-
-        public bool Connect(string server, int port)
-        {
-            client.Connect(server, port, SslMode == Security.SslStartupMode.OnConnect ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.None);
-            return true;
-        }
-
-        public bool Login(string accountName, string password)
-        {
-            client.Authenticate(accountName, password);
-            return true;
-        }
 
         public int InboxMessageCount => client.Count;
 
@@ -86,13 +99,6 @@ namespace MailBee.Pop3Mail
                 .Select(i => new MailMessage(client.GetMessage(i), uids?[i])));
         }
 
-        public bool IsConnected => client.IsConnected;
-
-        public bool Disconnect()
-        {
-            client.Disconnect(true);
-            return true;
-        }
     }
 }
 
@@ -100,24 +106,9 @@ namespace MailBee.ImapMail
 {
     using MailBee.Mime;
 
-    public class Imap
+    public class Imap : MailClient<ImapClient>
     {
-        readonly ImapClient client = new ImapClient { ServerCertificateValidationCallback = (s, c, h, e) => true };
         IMailFolder folder;
-
-        public Security.SslStartupMode SslMode { get; set; }
-
-        public bool Connect(string server, int port)
-        {
-            client.Connect(server, port, SslMode == Security.SslStartupMode.OnConnect ? SecureSocketOptions.SslOnConnect : SecureSocketOptions.None);
-            return true;
-        }
-
-        public bool Login(string accountName, string password)
-        {
-            client.Authenticate(accountName, password);
-            return true;
-        }
 
         public bool SelectFolder(string folderName)
         {
@@ -163,12 +154,5 @@ namespace MailBee.ImapMail
             return true;
         }
 
-        public bool IsConnected => client.IsConnected;
-
-        public bool Disconnect()
-        {
-            client.Disconnect(true);
-            return true;
-        }
     }
 }
