@@ -91,6 +91,17 @@ namespace Tests
         }
 
         [Fact]
+        public void A_message_sent_when_the_channel_reports_Open_arrives()
+        {
+            b.Client.DataChannelStateChanged += (s, e) =>
+            {
+                if (e.DataChannelState == DataChannelState.Open) e.RTCDataChannel.SendAsync("sent on open", DatapackType.Text);
+            };
+            JoinBoth();
+            WaitFor(() => { lock (a.Texts) return a.Texts.Contains("sent on open"); });
+        }
+
+        [Fact]
         public void Rooms_calls_and_hang_ups()
         {
             JoinBoth();

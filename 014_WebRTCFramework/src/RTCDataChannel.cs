@@ -54,9 +54,9 @@ namespace WebRTCFramework
                         break;
                     case DataChannel.ChannelState.Open:
                         // 连接成功
-                        RTCPeerConnection.AddDataChannel(this);
-
                         Open();
+
+                        RTCPeerConnection.AddDataChannel(this);
 
                         break;
                     case DataChannel.ChannelState.Closing:
