@@ -101,7 +101,7 @@ namespace Tests
             Languages.Set("zh");
         }
 
-        class UpperCaseAdapter : IMultiLanguageControl
+        class TrackBarTipAdapter : IMultiLanguageControl
         {
             public void Change(object control, string baseName) => ((TrackBar)control).Tag = MultiLanguageManager.GetText("Tip");
             public object[] Controls(object control, string baseName) => null;
@@ -113,7 +113,7 @@ namespace Tests
         [Fact]
         public void Registered_adapters_and_static_classes_are_translated()
         {
-            MultiLanguageManager.RegisterControl(typeof(TrackBar), new UpperCaseAdapter());
+            MultiLanguageManager.RegisterControl(typeof(TrackBar), new TrackBarTipAdapter());
             MultiLanguageManager.RegisterStaticClass(typeof(StaticTexts));
             Languages.Set("zh");
             Assert.Equal("标题", StaticTexts.Title);
@@ -133,6 +133,7 @@ namespace Tests
             var source = Path.Combine(folder, "Code.cs");
             File.WriteAllText(source, "var a = T(\"From source\");");
             File.WriteAllText(Path.Combine(folder, "Code.Designer.cs"), "var b = T(\"From designer\");");
+            File.WriteAllText(Path.Combine(folder, "en.json"), "{\"Ready\":\"All set\"}");
             File.WriteAllText(Path.Combine(folder, "de.json"), "{\"OK\":\"Gut\"}");
             File.WriteAllText(Path.Combine(folder, "fr.json"), "{\"Hello\":\"Bonjour\"}");
             var savedFolder = MultiLanguageManager.LanguageFolder;
@@ -150,15 +151,16 @@ namespace Tests
                 Assert.Contains("询问", question);
 
                 var en = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(folder, "en.json")));
-                foreach (var text in new[] { "Main window", "OK", "Hello", "File", "Open", "Page one", "Item A", "Item B", "Ready", "From source" })
+                foreach (var text in new[] { "Main window", "OK", "Hello", "File", "Open", "Page one", "Item A", "Item B", "From source" })
                     Assert.Equal(text, en[text]);
+                Assert.Equal("All set", en["Ready"]);
                 Assert.False(en.ContainsKey("From designer"));
                 Assert.Equal(en.Keys.OrderBy(k => k), en.Keys);
 
                 var de = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(folder, "de.json")));
                 var fr = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(folder, "fr.json")));
-                Assert.Equal(("Gut", "Hello"), (de["OK"], de["Hello"]));
-                Assert.Equal(("OK", "Bonjour"), (fr["OK"], fr["Hello"]));
+                Assert.Equal(("Gut", "Hello", "Ready"), (de["OK"], de["Hello"], de["Ready"]));
+                Assert.Equal(("OK", "Bonjour", "Ready"), (fr["OK"], fr["Hello"], fr["Ready"]));
             }
             finally
             {

@@ -533,14 +533,14 @@ namespace MultiLanguage
             string path = Path.Combine(LanguageFolder, language + ".json");
 
             //文件写入
-            WriteFile(langItems, path, removeUnexistKey);
+            WriteFile(new Dictionary<string, string>(langItems), path, removeUnexistKey);
 
             //文件补齐
             string[] filePaths = Directory.GetFiles(LanguageFolder).Where(ss => ss != path).ToArray();
             foreach (var filePath in filePaths)
             {
-                // WriteFile updates the items in place, so each file gets its own copy and a key
-                // missing from it never takes another file's translation.
+                // WriteFile updates the items in place, so each file, the main one too, gets its own
+                // copy and a key missing from it gets the source text, never another file's translation.
                 WriteFile(new Dictionary<string, string>(langItems), filePath, removeUnexistKey);
             }
 
