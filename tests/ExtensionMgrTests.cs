@@ -244,7 +244,7 @@ namespace Tests
             Directory.Move(ExtensionHost.MakeExtension("Store Ext"), Path.Combine(root, id));
             var pem = Path.Combine(root, "c.pem");
             var pfx = Path.Combine(root, "c.pfx");
-            foreach (var args in new[] { $"req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=stand-in -keyout \"{root}/k.pem\" -out \"{pem}\"",
+            foreach (var args in new[] { $"req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=stand-in -addext subjectAltName=DNS:chromewebstore.google.com,DNS:chrome.google.com,DNS:clients2.google.com -keyout \"{root}/k.pem\" -out \"{pem}\"",
                 $"pkcs12 -export -out \"{pfx}\" -inkey \"{root}/k.pem\" -in \"{pem}\" -passout pass:x -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1" })
                 System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("openssl", args) { UseShellExecute = false, RedirectStandardError = true }).WaitForExit();
             ExtensionHost.Init(new Dictionary<string, ExtensionInfo>(), new Dictionary<string, bool>());

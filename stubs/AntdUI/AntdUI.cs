@@ -83,7 +83,9 @@ namespace AntdUI
 
     public class Button : SWF.Button
     {
-        public new TAutoSize AutoSizeMode { get; set; }
+        TAutoSize autoSizeMode;
+        /// <summary>A mode other than None turns the WinForms AutoSize on.</summary>
+        public new TAutoSize AutoSizeMode { get => autoSizeMode; set { autoSizeMode = value; AutoSize = value != TAutoSize.None; } }
         public float BorderWidth { get; set; }
         public bool Ghost { get; set; }
         public int Radius { get; set; }
@@ -93,7 +95,8 @@ namespace AntdUI
 
     public class Label : SWF.Label
     {
-        public TAutoSize AutoSizeMode { get; set; }
+        TAutoSize autoSizeMode;
+        public TAutoSize AutoSizeMode { get => autoSizeMode; set { autoSizeMode = value; AutoSize = value != TAutoSize.None; } }
     }
 
     public class Panel : SWF.Panel
@@ -115,7 +118,8 @@ namespace AntdUI
     /// <summary>A radio button whose CheckedChanged hands on the new value.</summary>
     public class Radio : SWF.RadioButton
     {
-        public new TAutoSize AutoSizeMode { get; set; }
+        TAutoSize autoSizeMode;
+        public new TAutoSize AutoSizeMode { get => autoSizeMode; set { autoSizeMode = value; AutoSize = value != TAutoSize.None; } }
         public new event BoolEventHandler CheckedChanged;
 
         protected override void OnCheckedChanged(EventArgs e)
