@@ -12,14 +12,20 @@ namespace Examples
         static int BrowserApi(string[] args)
         {
             BrowserHost.Install(args.Length > 0 ? args[0] : "EN");
-            string line;
-            while ((line = Console.ReadLine()) != null)
+            try
             {
-                var parts = line.Trim().Split(new[] { ' ' }, 3);
-                if (parts.Length < 2) continue;
-                Console.WriteLine(ApiController.Execute(parts[0], parts[1], parts.Length > 2 ? parts[2] : "{}"));
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                {
+                    var parts = line.Trim().Split(new[] { ' ' }, 3);
+                    if (parts.Length < 2) continue;
+                    Console.WriteLine(ApiController.Execute(parts[0], parts[1], parts.Length > 2 ? parts[2] : "{}"));
+                }
             }
-            ApiController.FuncCloseBrowser(BrowserHost.Browsers.Keys.ToList());
+            finally
+            {
+                ApiController.FuncCloseBrowser(BrowserHost.Browsers.Keys.ToList());
+            }
             return 0;
         }
     }

@@ -24,6 +24,7 @@ namespace Examples
             Console.WriteLine($"remote files: {update.DllFiletotal}, downloaded: {update.DownloadFileNum}{(killed.WaitOne(0) ? ", UpdatePro started, exiting" : "")}");
             if (Directory.Exists(staging))
                 foreach (var file in Directory.GetFiles(staging)) Console.WriteLine("staged: " + file);
+            if (killed.WaitOne(0)) Environment.Exit(0); // KillProcess ends the host, with the updater's thread
             return 0;
         }
     }

@@ -181,9 +181,12 @@ namespace Tests
         [Fact]
         public void Host_callbacks_simulator_account_attributes_global_params_and_verify()
         {
+            Ok("BROWSER", "EXECUTEJS", new { browserId = b, js = "window.moves = 0; document.addEventListener('mousemove', function () { window.moves++; }); return '';" });
             var start = DateTime.Now;
             Ok("BROWSER", "HUMANSIMULATOR", new { browserId = b, selector = "#h", duration = 1 });
             Assert.True((DateTime.Now - start).TotalSeconds >= 1);
+            Assert.NotEqual("0", (string)Ok("BROWSER", "EXECUTEJS", new { browserId = b, js = "return String(window.moves);" }));
+            Ok("BROWSER", "HUMANSIMULATOR", new { browserId = b, selector = "#no-such-thing", duration = 1 });
             Ok("BROWSER", "SAVEACCOUNTATTRIBUTE", new { profileId = f.ProfileId, name = "email", value = "a@b.test" });
             Ok("BROWSER", "SAVEACCOUNTATTRIBUTES", new { profileId = f.ProfileId, nameValues = new Dictionary<string, string> { ["phone"] = "123" } });
             Assert.Equal(new[] { "a@b.test", "123" }, new[] { BrowserHost.AccountAttributes[f.ProfileId]["email"], BrowserHost.AccountAttributes[f.ProfileId]["phone"] });

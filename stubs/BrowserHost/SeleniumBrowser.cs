@@ -344,7 +344,9 @@ namespace StandIns
         public void Browse(string selector, int duration, int speed)
         {
             var end = DateTime.Now.AddSeconds(duration);
-            var element = Find(selector, 0, false, false);
+            IWebElement element;
+            try { element = Find(selector, 0, false, false); }
+            catch (NoSuchElementException) { return; } // a selector that matches nothing: nothing to simulate on
             while (DateTime.Now < end)
             {
                 new Actions(driver).MoveToElement(element, random.Next(-5, 6), random.Next(-5, 6)).Perform();
