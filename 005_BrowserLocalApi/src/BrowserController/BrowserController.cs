@@ -64,6 +64,7 @@ namespace BrowserController
         BrowserResult KeywordEmulationSpecialKeys(specialkey key, int sendTimes, int minInterval, int maxInterval);
         BrowserResult KeywordEmulation(string text, int minInterval, int maxInterval);
         BrowserResult ControlOperate(string elementName, string eventName, bool searchAllIframe);
+        BrowserResult ControlOperate(string selector, string eventName, List<FilterConditionInfo> filters, int index, string parent, bool searchAllIframe, string selectorForSearchIframe, bool isXPath);
         BrowserResult ControlClickOperate(string elementName, bool searchAllIframe);
         BrowserResult ControlClickOperate(string selector, List<FilterConditionInfo> filters, int index, string parent, bool searchAllIframe, string selectorForSearchIframe, bool isXPath);
         BrowserResult ControlDoubleClickOperate(string elementName, bool searchAllIframe);

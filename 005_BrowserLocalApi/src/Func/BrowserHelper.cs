@@ -1002,7 +1002,7 @@ namespace BrowserLocalApi.Func
                             switch (info.operateType)
                             {
                                 case operate.Event:
-                                    bResult = b1.ControlOperate(info.elementName, info.eventName, info.searchAllIframe);
+                                    bResult = b1.ControlOperate(info.searchElement.selector, info.eventName, ConvertCondition(info.searchElement.filters), info.searchElement.index, info.searchElement.parent, info.searchElement.searchAllIframe, info.searchElement.selectorForSearchIframe, info.searchElement.isXPath);
                                     break;
                                 case operate.Click:
                                     bResult = b1.ControlClickOperate(info.searchElement.selector, ConvertCondition(info.searchElement.filters), info.searchElement.index, info.searchElement.parent, info.searchElement.searchAllIframe, info.searchElement.selectorForSearchIframe, info.searchElement.isXPath);
