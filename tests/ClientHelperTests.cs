@@ -69,6 +69,14 @@ namespace Tests
             var rateAndFrames = Run("ffprobe", "-v error -count_frames -select_streams v -show_entries stream=r_frame_rate,nb_read_frames -of csv=p=0 \"" + written + "\"").Split(',');
             Assert.Equal("3/1", rateAndFrames[0]);
             Assert.InRange(int.Parse(rateAndFrames[1]), 6, 7); // 2 seconds at 3 fps, not the 20 frames given
+            // an existing output is replaced, with no question left waiting on stdin
+            Run("ffmpeg", "-y -v error -f lavfi -i testsrc=duration=1:size=64x48:rate=10 \"" + input + "\"");
+            var again = System.Threading.Tasks.Task.Run(() => new FFMPEG.FFMPEG().Transcoding("ffmpeg", input, output));
+            Assert.True(again.Wait(30000));
+            Assert.Equal("Success", again.Result);
+            Assert.InRange(int.Parse(Run("ffprobe", "-v error -count_frames -select_streams v -show_entries stream=nb_read_frames -of csv=p=0 \"" + written + "\"")), 3, 4);
+            // a failing run is no success
+            Assert.StartsWith("Error:", new FFMPEG.FFMPEG().Transcoding("ffmpeg", Path.Combine(dir, "missing.gif"), output));
             Directory.Delete(dir, true);
         }
 

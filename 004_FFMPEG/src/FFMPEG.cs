@@ -9,10 +9,9 @@ namespace FFMPEG
         {
             try
             {
-                string Parameters = string.Format("-i \"{0}\" -r 3 \"{1}\"", QuoteSafe(GifPath), QuoteSafe(SmallGifPath));
+                string Parameters = string.Format("-y -i \"{0}\" -r 3 \"{1}\"", QuoteSafe(GifPath), QuoteSafe(SmallGifPath));
                 string ErrorText = RunMyProcess(Parameters, FFmpegPath);
-                // Reports "Success" whatever FFmpeg wrote to stderr; only exceptions, such as a
-                // bad FFmpegPath, yield "Error:".
+                // An exception, such as a bad FFmpegPath or FFmpeg ending with an error, yields "Error:".
                 return "Success";
             }
             catch (Exception ex)
@@ -44,7 +43,9 @@ namespace FFMPEG
             // tail.
             String ErrorText = FFmpegProcess.StandardError.ReadToEnd();
             FFmpegProcess.WaitForExit(3000);
+            bool failed = FFmpegProcess.HasExited && FFmpegProcess.ExitCode != 0;
             FFmpegProcess.Close();
+            if (failed) throw new Exception(ErrorText);
             return ErrorText;
         }
         
