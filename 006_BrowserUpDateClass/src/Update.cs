@@ -103,6 +103,10 @@ namespace BrowserUpDateClass
                             for (int i = 0; i < configJson.Count; i++)
                             {
                                 string ServerConfigurationFilePath = configJson[i]["ServerConfigurationFilePath"].ToString();
+                                // Each server config queues, downloads and asks for its own files only.
+                                UpDateMesList.Clear();
+                                dllFileADDList.Clear();
+                                datFileADDList.Clear();
 
                                 bool DowmloadLog = HttpDownload(ServerConfigurationFilePath, LoadFileLocation);
 
@@ -207,6 +211,7 @@ namespace BrowserUpDateClass
                                                                                 AdressAndQuotePath adressAndQuotePath = new AdressAndQuotePath();
                                                                                 adressAndQuotePath.address = PeiZhiAddress;
                                                                                 adressAndQuotePath.quotePath = PeiZhiQuotePath;
+                                                                                adressAndQuotePath.md5 = PeiZhimd5;
                                                                                 dllFileADDList.Add(adressAndQuotePath);
                                                                             }
 
@@ -225,6 +230,7 @@ namespace BrowserUpDateClass
                                                     {
                                                         //最上层的md5是否一致
                                                         MoBanmd5 = resultLocalConfiguration[m]["MD5"].ToString();
+                                                        MoBanAddress = resultLocalConfiguration[m]["WebsitAeddress"]?.ToString();
                                                         //云端下载下的配置文件
                                                         using (FileStream fsReadServer = new FileStream(LoadFileLocation + "\\" + Path.GetFileName(ServerConfigurationFilePath), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
                                                         {
@@ -243,7 +249,10 @@ namespace BrowserUpDateClass
                                                                         if (!string.IsNullOrEmpty(PeiZhiAddress))
                                                                         {//是否下载
                                                                             PeiZhimd5 = configJsonServer[j]["MD5"].ToString();
-                                                                            if (PeiZhimd5 != MoBanmd5 && !string.IsNullOrEmpty(PeiZhimd5) && !string.IsNullOrEmpty(MoBanmd5))
+                                                                            // A local entry that names a file is compared with that file's server entry only; a local entry
+                                                                            // without a name (one top-level MD5), or a server file that no local entry names, with every one.
+                                                                            if (PeiZhimd5 != MoBanmd5 && !string.IsNullOrEmpty(PeiZhimd5) && !string.IsNullOrEmpty(MoBanmd5)
+                                                                                && (string.IsNullOrEmpty(MoBanAddress) || MoBanAddress == PeiZhiAddress || ((IEnumerable<dynamic>)resultLocalConfiguration).All(l => l["WebsitAeddress"]?.ToString() != PeiZhiAddress)))
                                                                             {//是否需要更新
 
                                                                                 PeiZhiQuotePath = configJsonServer[j]["QuotePath"].ToString();
@@ -299,6 +308,7 @@ namespace BrowserUpDateClass
                                                                                     AdressAndQuotePath adressAndQuotePath = new AdressAndQuotePath();
                                                                                     adressAndQuotePath.address = PeiZhiAddress;
                                                                                     adressAndQuotePath.quotePath = PeiZhiQuotePath;
+                                                                                    adressAndQuotePath.md5 = PeiZhimd5;
                                                                                     dllFileADDList.Add(adressAndQuotePath);
                                                                                 }
                                                                                 DownLoadFileList.Add(PeiZhiAddress);
@@ -348,7 +358,7 @@ namespace BrowserUpDateClass
                                                         {//提示更新 重启退出
                                                             for (int k = 0; k < dllFileADDList.Count; k++)
                                                             {
-                                                                OnUpdateTimerElapsed(LoadFileLocation, LocalDllFileLocation.Replace(Path.GetFileName(dllFileADDList[k].address), ""), dllFileADDList[k].address);
+                                                                OnUpdateTimerElapsed(LoadFileLocation, LocalDllFileLocation.Replace(Path.GetFileName(dllFileADDList[k].address), ""), dllFileADDList[k].address, dllFileADDList[k].md5);
                                                                 Thread.Sleep(2000);
                                                             }
                                                             Thread.Sleep(5000);
@@ -422,6 +432,7 @@ namespace BrowserUpDateClass
         {
             public string address { get; set; }
             public string quotePath { get; set; }
+            public string md5 { get; set; }
         }
         List<AdressAndQuotePath> dllFileADDList = new List<AdressAndQuotePath>();
         List<AdressAndQuotePath> datFileADDList = new List<AdressAndQuotePath>();
@@ -476,7 +487,7 @@ namespace BrowserUpDateClass
         {
             UpdateDll(ServerConfigurationFile, LocalConfigurationFile, LocalDllFileLocation, LoadFileLocation, exeLocation);
         }
-        private void OnUpdateTimerElapsed(string updateDirectory, string backupDirectory, string url)
+        private void OnUpdateTimerElapsed(string updateDirectory, string backupDirectory, string url, string md5)
         {
             {
                 try
@@ -487,7 +498,14 @@ namespace BrowserUpDateClass
                         if (response.StatusCode == HttpStatusCode.OK)
                         {
                             var fileBytes = ReadFully(response.GetResponseStream());
-                            File.WriteAllBytes(Path.Combine(updateDirectory, Path.GetFileName(url)), fileBytes);
+                            string file = Path.Combine(updateDirectory, Path.GetFileName(url));
+                            File.WriteAllBytes(file, fileBytes);
+                            // A file whose MD5 is not the one its server entry gives is not staged.
+                            if (!string.Equals(GetMD5HashFromFile(file), md5, StringComparison.OrdinalIgnoreCase))
+                            {
+                                File.Delete(file);
+                                throw new Exception("MD5 mismatch");
+                            }
                             DownloadFileNum++;
                             DownLoadFileList.Add(Path.GetFileName(url));
                         }
