@@ -62,6 +62,14 @@ namespace Tests
             // the stream goes on with the next frame
             Assert.False(receiver.AddRecieveData(null, SendDataParser.BuildFrame(DatapackType.Cmd_StopTask, new byte[0])));
             Assert.Single(events);
+            // a header whose length cannot be read is reported and dropped, and the next frame is read
+            var badLength = SendDataParser.BuildFrame(DatapackType.Cmd_StopTask, new byte[0]);
+            BitConverter.GetBytes(-10).CopyTo(badLength, 0);
+            var parse = System.Threading.Tasks.Task.Run(() => receiver.AddRecieveData(null, badLength));
+            Assert.True(parse.Wait(5000));
+            Assert.True(parse.Result);
+            Assert.False(receiver.AddRecieveData(null, SendDataParser.BuildFrame(DatapackType.Cmd_StopTask, new byte[0])));
+            Assert.Equal(2, events.Count);
         }
 
         [Fact]
@@ -110,9 +118,16 @@ namespace Tests
         [Fact]
         public void ConvertObjectHelper_round_trips_through_bytes_and_files()
         {
-            var task = new VpsTaskInfo { TaskIdentification = "t", Timeout = 5, TaskParameters = { new ParameterInfo { ValueType = ParamValueType.Text, Value = "v" } } };
-            var back = (VpsTaskInfo)ConvertObjectHelper.BytesToObject(ConvertObjectHelper.ObjectToBytes(task));
+            var task = new VpsTaskInfo { TaskIdentification = "t", Timeout = 5, TaskParameters = { new ParameterInfo { ValueType = ParamValueType.Text, Value = "v" } }, SwitchInfo = new TaskSwitchInfo { StopTaskFlag = { ["t"] = true } } };
+            var bytes = ConvertObjectHelper.ObjectToBytes(task);
+            var stream = new MemoryStream();
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, task);
+            Assert.Equal(stream.ToArray(), bytes); // the serialized data and no more
+            var back = (VpsTaskInfo)ConvertObjectHelper.BytesToObject(bytes);
             Assert.Equal("v", back.TaskParameters[0].Value);
+            Assert.True(back.SwitchInfo.StopTaskFlag["t"]);
+            // data holding a type that is no task model is refused
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => ConvertObjectHelper.BytesToObject(ConvertObjectHelper.ObjectToBytes(new System.Collections.ArrayList { "v" })));
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".dat");
             ConvertObjectHelper.ObjectToFile(new VpsTaskResultInfo { ErrorMsg = "e" }, path);
             Assert.Equal("e", ((VpsTaskResultInfo)ConvertObjectHelper.FileToObject(path)).ErrorMsg);

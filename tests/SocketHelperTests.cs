@@ -19,6 +19,7 @@ namespace Tests
     public class VpsAgent : IDisposable
     {
         public readonly int Port;
+        public readonly List<string> Output = new List<string>();
         readonly Process process;
         readonly string folder = Path.Combine(Path.GetTempPath(), "vps-agent-" + Guid.NewGuid().ToString("N"));
 
@@ -29,7 +30,7 @@ namespace Tests
             Directory.CreateDirectory(folder);
             foreach (var file in Directory.GetFiles(examples)) File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
             process = Process.Start(new ProcessStartInfo("mono", $"\"{folder}/Examples.exe\" vps agent {Port}") { UseShellExecute = false, RedirectStandardOutput = true });
-            process.OutputDataReceived += (s, e) => { };
+            process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (Output) Output.Add(e.Data); };
             process.BeginOutputReadLine();
             for (int i = 0; i < 100; i++)
             {
@@ -177,6 +178,30 @@ namespace Tests
                 Assert.True(done.WaitOne(30000));
                 Assert.Equal("与远程服务器的连接已经断开", result.ErrorMsg);
                 client.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void A_lost_controller_does_not_hold_the_agents_task()
+        {
+            using (var agent = new VpsAgent())
+            {
+                var input = Path.Combine(Path.GetTempPath(), "vps-lines-" + Guid.NewGuid().ToString("N") + ".txt");
+                File.WriteAllLines(input, Enumerable.Range(1, 100).Select(i => "line " + i));
+                var client = ClientHelper.CreateClient(new VPSInfo { ID = "gone", IPAddress = "127.0.0.1", Port = agent.Port });
+                var counting = new ManualResetEvent(false);
+                client.LogOutputEvent = l => { if (l.Contains("lines of")) counting.Set(); };
+                Assert.True(client.Connect(10));
+                client.RunTaskOnVPS(new VpsTaskInfo { TaskIdentification = "t-gone", TaskParameters = { new ParameterInfo { Name = "file", ValueType = ParamValueType.File, Value = input } } }, 120);
+                Assert.True(counting.WaitOne(30000));
+                client.Disconnect();
+                // the task's later log lines find no client to answer them, and the task runs to its end
+                for (int i = 0; i < 300; i++)
+                {
+                    lock (agent.Output) if (agent.Output.Any(l => l.EndsWith("返回日志：100 lines"))) return;
+                    Thread.Sleep(100);
+                }
+                Assert.True(false, "the agent's task did not go on:\n" + string.Join("\n", agent.Output));
             }
         }
     }

@@ -674,7 +674,10 @@ namespace SocketHelper
                         {
                             string identification = string.Empty;
                             int timeouttype = 0;  // 0操作超时，1任务超时，2连接断开
-                            foreach (KeyValuePair<string, TaskExecuteInfo> pair in TaskExecuteInfos)
+                            // Walks a copy taken under the lock, since callbacks add and remove tasks meanwhile.
+                            List<KeyValuePair<string, TaskExecuteInfo>> pairs;
+                            lock (TaskExecuteInfos) pairs = new List<KeyValuePair<string, TaskExecuteInfo>>(TaskExecuteInfos);
+                            foreach (KeyValuePair<string, TaskExecuteInfo> pair in pairs)
                             {
                                 if (pair.Value != null)
                                 {

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 
@@ -22,7 +25,7 @@ namespace SocketHelper
             {
                 System.Runtime.Serialization.IFormatter iFormatter = new BinaryFormatter();
                 iFormatter.Serialize(ms, obj);
-                byteArray = ms.GetBuffer();
+                byteArray = ms.ToArray();
             }
             return byteArray;
         }
@@ -37,7 +40,7 @@ namespace SocketHelper
             object Obj;
             using (MemoryStream ms = new MemoryStream(buff, 0, buff.Length))
             {
-                System.Runtime.Serialization.IFormatter iFormatter = new BinaryFormatter();
+                System.Runtime.Serialization.IFormatter iFormatter = new BinaryFormatter { Binder = new ModelBinder() };
                 Obj= iFormatter.Deserialize(ms);
             }
             return Obj;
@@ -77,7 +80,7 @@ namespace SocketHelper
             {
                 using (FileStream fs = new FileStream(filepath, FileMode.Open, FileAccess.Read))
                 {
-                    System.Runtime.Serialization.IFormatter iFormatter = new BinaryFormatter();
+                    System.Runtime.Serialization.IFormatter iFormatter = new BinaryFormatter { Binder = new ModelBinder() };
                     obj = iFormatter.Deserialize(fs);
                 }
             }
@@ -86,6 +89,29 @@ namespace SocketHelper
                 WriteExceptionLog(ex, filepath);
             }
             return obj;
+        }
+
+        /// <summary>
+        /// Lets BinaryFormatter make only this assembly's types and the lists, dictionaries, arrays and plain
+        /// values that they hold; any other type in the data is refused.
+        /// </summary>
+        private class ModelBinder : SerializationBinder
+        {
+            private static readonly Type[] Generics = { typeof(List<>), typeof(Dictionary<,>), typeof(KeyValuePair<,>), EqualityComparer<string>.Default.GetType().GetGenericTypeDefinition() };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !Allowed(type)) throw new SerializationException("Type not allowed: " + typeName);
+                return type;
+            }
+
+            private static bool Allowed(Type type)
+            {
+                if (type.IsArray) return Allowed(type.GetElementType());
+                if (type.IsGenericType) return Generics.Contains(type.GetGenericTypeDefinition()) && type.GetGenericArguments().All(Allowed);
+                return type.Assembly == typeof(ModelBinder).Assembly || type.IsPrimitive || type == typeof(string) || type == typeof(DateTime);
+            }
         }
 
         private static void WriteExceptionLog(Exception ex, string filepath = null)

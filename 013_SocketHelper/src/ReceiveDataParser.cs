@@ -187,8 +187,13 @@ namespace SocketHelper
                         fail = true;
                     }
                 } 
-                catch
+                catch (Exception ex)
                 {
+                    // A packet that cannot be read or handled is reported; when not even its length could be
+                    // taken, the buffered data is dropped, as nothing else would ever remove it.
+                    fail = true;
+                    AcWriteTestLog?.Invoke(ex.Message);
+                    if (index <= 0) index = dynamicBufferManager.DataCount;
                 }
                 finally
                 {

@@ -676,6 +676,9 @@ namespace SocketHelper
                 if (func1 != null)
                     if (func1.Invoke())
                         return true;
+                // No answer comes from a client whose connection is gone.
+                if (client != null && itcpServer?.IsConnected(client) != true)
+                    return false;
                 if (func2 != null)
                     if (func2.Invoke())
                         return false;

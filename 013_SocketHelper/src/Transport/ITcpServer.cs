@@ -54,6 +54,12 @@ namespace SocketHelper
             ServerStateChanged?.Invoke(SocketState.StopListening, "停止监听端口：" + ServerPort);
         }
 
+        /// <summary>Whether the client's connection is still open.</summary>
+        public bool IsConnected(IClient client)
+        {
+            lock (clients) return clients.Contains(client);
+        }
+
         /// <summary>Answers a client's heartbeat.</summary>
         public void GetHeartCheck(IClient client)
         {
