@@ -88,6 +88,12 @@ namespace Tests
             WaitFor(() => { lock (b.Texts) return b.Texts.Contains("after the heartbeat"); });
             WaitFor(() => { lock (b.Texts) return b.Texts.Contains(big); });
             WaitFor(() => { lock (a.Texts) return a.Texts.Contains("from B"); });
+
+            // a handler that throws does not cost the next message its first byte
+            b.Client.DataChannelBytesReceived += (s, e) => { if (Encoding.UTF8.GetString(e.Bytes) == "boom") throw new InvalidOperationException(); };
+            a.Channel(room, b).Send("boom", DatapackType.Text);
+            a.Channel(room, b).Send("after boom", DatapackType.Text);
+            WaitFor(() => { lock (b.Texts) return b.Texts.Contains("after boom"); });
         }
 
         [Fact]
@@ -167,8 +173,52 @@ namespace Tests
         }
     }
 
+    public class SlowController : WebRTCFramework.Server.Internal.Controller
+    {
+        public SlowController(Context context) : base(context) { }
+
+        public void Answer()
+        {
+            Thread.Sleep(3000);
+            Response.Result = Result<object>.Success("late");
+        }
+    }
+
     public class WebRtcRulesTests
     {
+        [Fact]
+        public void Requests_go_to_the_route_of_their_whole_path_and_a_slow_action_is_answered_at_the_timeout()
+        {
+            var router = new WebRTCFramework.Server.Internal.Routing.Router();
+            router.Add("/Video/ScreenRecordList", "Video", "ScreenRecordList", typeof(WebRTCFramework.Server.Controller.VideoController));
+            router.Add("/Video/Screen", "Video", "Screen", typeof(WebRTCFramework.Server.Controller.VideoController));
+            Assert.Equal("Screen", router.Match("/video/screen?x=1").Action);
+            Assert.Null(router.Match("/"));
+
+            var handler = new WebRTCFramework.Server.RequestHandler(new Request { Url = "/Slow/Answer", Timeout = 300 });
+            handler.Router.Add("/Slow/Answer", "Slow", "Answer", typeof(SlowController));
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            var response = handler.Excute().Result;
+            Assert.True(watch.ElapsedMilliseconds < 2000, watch.ElapsedMilliseconds + " ms");
+            Assert.False(response.Result.State);
+        }
+
+        [Fact]
+        public void A_pipeline_waiting_on_an_empty_queue_pauses_and_stops_on_its_token()
+        {
+            var cancel = new CancellationTokenSource();
+            var pipeline = new RequestCenter(null);
+            pipeline.StartAsync(cancel.Token).Wait();
+            Thread.Sleep(200); // the loop now waits for work
+            Assert.True(pipeline.PauseAsync().Wait(5000));
+            Assert.Equal(WebRTCFramework.Foundation.RunState.Pause, pipeline.State);
+            Assert.True(pipeline.ContinueAsync().Wait(5000));
+            Thread.Sleep(200);
+            cancel.Cancel();
+            for (int i = 0; i < 50 && pipeline.State != WebRTCFramework.Foundation.RunState.Stop; i++) Thread.Sleep(100);
+            Assert.Equal(WebRTCFramework.Foundation.RunState.Stop, pipeline.State);
+        }
+
         [Fact]
         public void Frames_carry_a_type_byte_and_a_base_255_length()
         {

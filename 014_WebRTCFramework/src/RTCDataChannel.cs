@@ -121,10 +121,16 @@ namespace WebRTCFramework
 
                     if (Message.IsComplete)
                     {
-                        OnMessageReceived?.Invoke(this, Message.GetBytes(), Message.DatapackType);
-
-                        Message.Dispose();
-                        Message = null;
+                        try
+                        {
+                            OnMessageReceived?.Invoke(this, Message.GetBytes(), Message.DatapackType);
+                        }
+                        finally
+                        {
+                            // Even when a handler throws, the next byte starts a new message.
+                            Message.Dispose();
+                            Message = null;
+                        }
                     }
 
                     continue;
@@ -274,11 +280,11 @@ namespace WebRTCFramework
             try
             {
                 Send("", DatapackType.HeartBeat);
-                return false;
+                return true;
             }
             catch (Exception)
             {
-                return true;
+                return false;
             }
         }
 

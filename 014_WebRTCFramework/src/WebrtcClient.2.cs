@@ -120,9 +120,8 @@ namespace WebRTCFramework
 
             foreach (RTCPeerConnection rtcPeerConnection in tempPeerConnections)
             {
-                // Hangs up by remote client, so every connection to that client closes, not just
-                // this one.
-                HangUp(rtcPeerConnection.To);
+                // Closes just this connection, so a room connection to the same client stays open.
+                rtcPeerConnection.Close();
             }
         }
         #endregion

@@ -37,9 +37,9 @@ namespace WebRTCFramework
                         break;
                     case IceConnectionState.Disconnected:
                     case IceConnectionState.Failed:
-                        // A drop that happens before the link was ever up is ignored here; only a
-                        // link that had been open is closed.
-                        if (!wasConnected)
+                        // A Disconnected before the link was ever up is ignored here; a link that had
+                        // been open, or one whose checks failed, is closed.
+                        if (!wasConnected && m == IceConnectionState.Disconnected)
                         {
                             return;
                         }

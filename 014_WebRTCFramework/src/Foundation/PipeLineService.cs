@@ -87,6 +87,7 @@ namespace WebRTCFramework.Foundation
 				{
 					try
 					{
+						item.Complete = true;
 						item.Status = PipeLineItemStatus.Cancelled;
 						item.ErrorMessage = "task canceled.";
 						EndProcess?.Invoke(this, item);
@@ -112,6 +113,8 @@ namespace WebRTCFramework.Foundation
 				CancellationToken = cancellationToken;
 				ManualResetEvent = new ManualResetEvent(true);
 				TaskResetEvent = new ManualResetEvent(true);
+				// Wakes a loop that waits on an empty queue, so it sees the cancellation and ends.
+				cancellationToken.Register(() => TaskResetEvent.Set());
 				try
 				{
 					var task = StartAsyncInner();
@@ -168,6 +171,8 @@ namespace WebRTCFramework.Foundation
 			if (OnBeforePause())
 			{
 				ManualResetEvent.Reset();
+				// Wakes a loop that waits on an empty queue, so it reaches the pause.
+				TaskResetEvent.Set();
 				await Task.Run(() =>
 				{
 					while (true)
@@ -313,7 +318,7 @@ namespace WebRTCFramework.Foundation
 				else if (Queue.Count == 0)
 				{
 					// The event is reset only when the queue is empty, so the WaitOne below blocks
-					// until Run, StopAsync or ContinueAsync sets it again.
+					// until Run, StopAsync, PauseAsync, ContinueAsync or the service token sets it again.
 					TaskResetEvent.Reset();
 				}
 				TaskResetEvent.WaitOne();

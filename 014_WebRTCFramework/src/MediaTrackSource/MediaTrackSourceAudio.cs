@@ -35,7 +35,8 @@ namespace WebRTCFramework.MediaTrackSource
             AudioTrackSource RS = null;
             try
             {
-                DeviceAudioTrackSource audioSource = await DeviceAudioTrackSource.CreateAsync();
+                // Not resumed on the caller's context, which GetTrackSource blocks on Result.
+                DeviceAudioTrackSource audioSource = await DeviceAudioTrackSource.CreateAsync().ConfigureAwait(false);
                 RS = audioSource;
             }
             catch (System.Exception)

@@ -59,7 +59,7 @@ namespace WebRTCFramework.MediaTrackSource
             Free();
             // The count is read again after the decrement, so two callers releasing at once can
             // both see zero; the null check under the lock keeps the source from being disposed
-            // twice.
+            // twice, and the count is read once more there, so a Use that came in meanwhile keeps it.
             switch (_useCount)
             {
                 case 0:
@@ -67,7 +67,7 @@ namespace WebRTCFramework.MediaTrackSource
                     _semaphore.Wait();
                     try
                     {
-                        if (TrackSource != null)
+                        if (_useCount == 0 && TrackSource != null)
                         {
                             TrackSource.Dispose();
                             // Clearing the field lets the next request open a fresh source instead

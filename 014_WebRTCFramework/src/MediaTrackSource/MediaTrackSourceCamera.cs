@@ -68,7 +68,8 @@ namespace WebRTCFramework.MediaTrackSource
             try
             {
                 // A null framerate leaves the choice of rate to the device defaults.
-                trackSource = await DeviceVideoTrackSource.CreateAsync(new LocalVideoDeviceInitConfig { framerate = fps });
+                // Not resumed on the caller's context, which GetTrackSource blocks on Result.
+                trackSource = await DeviceVideoTrackSource.CreateAsync(new LocalVideoDeviceInitConfig { framerate = fps }).ConfigureAwait(false);
             }
             catch (Exception)
             {

@@ -69,13 +69,11 @@ namespace WebRTCFramework.Server
             //启动一个线程，在线程中执行路由
             var task = Task.Run(QueryResponse, cancellationTokenSource.Token);
 
-            // Cancelling the token does not stop QueryResponse once it has started, so this await
-            // always waits for the routing to finish, even after a timeout has written its failure
-            // result.
-            await task;
+            // Cancelling the token does not stop QueryResponse once it has started, so the wait
+            // ends at the timeout too, with the failure result HandleTimeout wrote, and the action
+            // finishes on its own.
+            await Task.WhenAny(task, Task.Delay(System.Threading.Timeout.Infinite, cancellationTokenSource.Token));
 
-            // Not disposed if the awaited task throws; QueryResponse catches its own exceptions,
-            // so that happens only when cancellation comes before the task starts.
             cancellationTokenSource.Dispose();
             return Context.Response;
         }
@@ -171,7 +169,8 @@ namespace WebRTCFramework.Server
         private void HandleTimeout()
         {
             var text = "执行请求超时";
-            // Runs on the cancelling thread and may overwrite a result the action has already set.
+            // Runs on the cancelling thread; a request that has already completed keeps its result.
+            if (Context.IsCompleted) return;
             Context.Response.Result = Internal.Result<object>.Failure(text);
         }
 

@@ -204,8 +204,8 @@ namespace WebRTCFramework.Server.Internal
                 var key = param[0];
                 var value = param[1];
                 // Values are stored as written, without URL decoding. A key repeated in the URL
-                // makes Add throw, which propagates out of the Url setter.
-                QueryString.Add(key, value);
+                // keeps its last value.
+                QueryString[key] = value;
             }
         }
 

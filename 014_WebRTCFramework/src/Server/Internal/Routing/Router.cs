@@ -54,9 +54,8 @@ namespace WebRTCFramework.Server.Internal.Routing
         }
 
         /// <summary>
-        /// Returns the first route, in list order, whose Url contains the given address ignoring
-        /// case, so a short address like "a" can match a longer route such as "/data"; returns null
-        /// on null, empty or no match.
+        /// Returns the first route, in list order, whose Url equals the given address (without its
+        /// query) ignoring case; returns null on null, empty or no match.
         /// </summary>
         public Route Match(string url)
         {
@@ -70,7 +69,7 @@ namespace WebRTCFramework.Server.Internal.Routing
             Route fr = null;
             foreach (Route r in Routes)
             {
-                if(r.Url.IndexOf(url, StringComparison.OrdinalIgnoreCase) != -1)
+                if(string.Equals(r.Url, url, StringComparison.OrdinalIgnoreCase))
                 {
                     fr = r;
                     break;
