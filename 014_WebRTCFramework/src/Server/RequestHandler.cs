@@ -57,10 +57,11 @@ namespace WebRTCFramework.Server
             // The linked source cancels on either the caller's token or the request timeout; a
             // timeout of zero or less means no time limit.
             var cancellationTokenSource = CancellationTokenSource.CreateLinkedTokenSource(this.CancellationToken);
+            var timedOut = new TaskCompletionSource<bool>();
             if (this.Context.Request.Timeout > 0)
             {
                 //当请求超时之后，返回超时的消息
-                cancellationTokenSource.Token.Register(HandleTimeout);
+                cancellationTokenSource.Token.Register(() => { HandleTimeout(); timedOut.TrySetResult(true); });
 
                 //设置超时
                 cancellationTokenSource.CancelAfter(this.Context.Request.Timeout);
@@ -70,10 +71,13 @@ namespace WebRTCFramework.Server
             var task = Task.Run(QueryResponse, cancellationTokenSource.Token);
 
             // Cancelling the token does not stop QueryResponse once it has started, so the wait
-            // ends at the timeout too, with the failure result HandleTimeout wrote, and the action
-            // finishes on its own.
-            await Task.WhenAny(task, Task.Delay(System.Threading.Timeout.Infinite, cancellationTokenSource.Token));
+            // also ends once HandleTimeout has written its failure result, and the action finishes
+            // on its own.
+            await Task.WhenAny(task, timedOut.Task);
+            if (task.IsCompleted) await task;
 
+            // Not disposed if the awaited task throws; QueryResponse catches its own exceptions,
+            // so that happens only when cancellation comes before the task starts.
             cancellationTokenSource.Dispose();
             return Context.Response;
         }
