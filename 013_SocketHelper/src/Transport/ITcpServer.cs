@@ -87,7 +87,7 @@ namespace SocketHelper
 
         protected override Socket Target(QueueItem item, bool fromQueue2)
         {
-            lock (clients) return item.Client != null && clients.Contains(item.Client) ? item.Client.Socket : null;
+            return item.Client != null && IsConnected(item.Client) ? item.Client.Socket : null;
         }
     }
 }
