@@ -311,6 +311,18 @@ namespace Tests
             Assert.Contains("KB", progress);
             Assert.False(helper.IsDownloadSuccess);
             Assert.False(File.Exists(path));
+
+            // the window is gone when the title comes
+            var closed = new DownloadFileForm("big.crx");
+            closed.Dispose();
+            closed.UpdateDownloadTitle("big.crx done");
+
+            // a saved part, and a server that ignores the range and sends the whole file
+            var body = Encoding.ASCII.GetBytes("the whole package");
+            ExtensionHost.Files["/resume.crx"] = body;
+            File.WriteAllBytes(path, body.Take(4).ToArray());
+            Assert.True(new WebDownloadFile().DownloadFile(ExtensionHost.Url("/resume.crx"), path));
+            Assert.Equal(body, File.ReadAllBytes(path));
         }
     }
 }

@@ -312,6 +312,7 @@ namespace BeldaNix.ExtensionMgr
                     if (newHeight <= 0)
                         newHeight = 32;
                     var img = CommonLib.ImageHelper.ResizeImage(t, 32, newHeight);
+                    t.Dispose();
                     string base64 = null;
                     string error = null;
                     if (CommonLib.ImageHelper.ImageToBase64(img, ref base64, ref error))

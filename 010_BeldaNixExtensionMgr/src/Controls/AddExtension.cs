@@ -235,8 +235,8 @@ namespace BeldaNix.ExtensionMgr.Controls
 
         /// <summary>
         /// A chosen image replaces the icon only if it converts to base64. On success, Tag holds
-        /// the file path, not base64 data, so the saved icon value differs in kind from the one set
-        /// by the Identify and Browse paths.
+        /// the file path, the same kind of value as the path or URL set by the Identify and Browse
+        /// paths, which GetExtensionIcon reads.
         /// </summary>
         private void labSelectPic1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
@@ -253,11 +253,13 @@ namespace BeldaNix.ExtensionMgr.Controls
                 string errMsg = null;
                 if (ImageHelper.ImageToBase64(imgSelected, ref imgBase64, ref errMsg))
                 {
+                    this.picIcon.Image?.Dispose();
                     this.picIcon.Image = imgSelected;
                     this.picIcon.Tag = openFileDialog1.FileName;
                 }
                 else
                 {
+                    imgSelected.Dispose();
                     this.ShowMessage(LanguageHelper.Error, errMsg, TType.Error,
                         LanguageHelper.OK);
                 }

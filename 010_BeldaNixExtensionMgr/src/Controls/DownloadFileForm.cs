@@ -121,10 +121,14 @@ namespace BeldaNix.ExtensionMgr.Controls
         {
             if(!string.IsNullOrEmpty(title)) 
             {
-                this.Invoke((MethodInvoker)(() =>
+                try
                 {
-                    this.Text = title;
-                }));
+                    this.Invoke((MethodInvoker)(() =>
+                    {
+                        this.Text = title;
+                    }));
+                }
+                catch { }
             }
         }
     }

@@ -78,6 +78,13 @@ namespace BeldaNix.ExtensionMgr.Utils
 
                 //获取远程文件的响应对象   
                 httpResponse = (HttpWebResponse)httpRequest.GetResponse();
+                // A server that ignores the range sends the whole file, which then replaces the saved bytes.
+                if (existFileLength > 0 && httpResponse.StatusCode != HttpStatusCode.PartialContent)
+                {
+                    fs.Close();
+                    fs = new FileStream(strSavePath, FileMode.Create);
+                    existFileLength = 0;
+                }
                 //设置下载文件的总大小
                 FileLength = httpResponse.ContentLength + fs.Length;
                 //计数器复位
@@ -112,6 +119,7 @@ namespace BeldaNix.ExtensionMgr.Utils
             catch (Exception ex)
             {
                 err = ex.Message + ex.StackTrace;
+                fs?.Close();
                 FileHelper.DeleteFile(strSavePath);
             }
             finally
