@@ -49,6 +49,18 @@ namespace Tests
         }
     }
 
+    public class GridWindow : FormBase
+    {
+        public GridWindow()
+        {
+            Name = "GridWindow";
+            var grid = new DataGridView { Name = "grid" };
+            grid.Columns.Add("name", "Name");
+            grid.Rows.Add("Grid text");
+            Controls.Add(grid);
+        }
+    }
+
     [Collection("winforms")]
     public class MultiLanguageTests
     {
@@ -144,14 +156,14 @@ namespace Tests
                 Ui.Run(() =>
                 {
                     var timer = Ui.AnswerDialogs(DialogResult.Cancel, d => question = d.Text + "|" + string.Join("|", d.Controls.Cast<Control>().Select(c => c.Text)));
-                    MultiLanguageManager.BuildFile(new Dictionary<string, Type[]> { ["Examples"] = new[] { typeof(DemoWindow), typeof(string) } },
+                    MultiLanguageManager.BuildFile(new Dictionary<string, Type[]> { ["Examples"] = new[] { typeof(DemoWindow), typeof(GridWindow), typeof(string) } },
                         folder, null, new[] { new TextRegexer("T\\(\"[^\"]+\"\\)", 3, 2) }, "en");
                     timer.Dispose();
                 });
                 Assert.Contains("询问", question);
 
                 var en = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(folder, "en.json")));
-                foreach (var text in new[] { "Main window", "OK", "Hello", "File", "Open", "Page one", "Item A", "Item B", "From source" })
+                foreach (var text in new[] { "Main window", "OK", "Hello", "File", "Open", "Page one", "Item A", "Item B", "From source", "Grid text" })
                     Assert.Equal(text, en[text]);
                 Assert.Equal("All set", en["Ready"]);
                 Assert.False(en.ContainsKey("From designer"));
@@ -161,6 +173,15 @@ namespace Tests
                 var fr = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(folder, "fr.json")));
                 Assert.Equal(("Gut", "Hello", "Ready"), (de["OK"], de["Hello"], de["Ready"]));
                 Assert.Equal(("OK", "Bonjour", "Ready"), (fr["OK"], fr["Hello"], fr["Ready"]));
+
+                // a file that cannot be read is reported and left as it was
+                File.WriteAllText(Path.Combine(folder, "it.json"), "{\"OK\":");
+                Assert.Throws<Exception>(() => Ui.Run(() =>
+                {
+                    using (Ui.AnswerDialogs(DialogResult.Cancel))
+                        MultiLanguageManager.BuildFile(new Dictionary<string, Type[]> { ["Examples"] = new[] { typeof(DemoWindow) } }, folder, null, null, "en");
+                }));
+                Assert.Equal("{\"OK\":", File.ReadAllText(Path.Combine(folder, "it.json")));
             }
             finally
             {
@@ -182,6 +203,17 @@ namespace Tests
             // a text still found keeps its old translation; one no longer found is dropped
             Assert.Equal(new[] { "Gone", "Saved" }, texts.Keys);
             Assert.Equal("Gespeichert", texts["Saved"]);
+
+            // a file that cannot be read, or written, is reported and left as it was
+            File.WriteAllText(output, "{\"Saved\":");
+            Directory.CreateDirectory(Path.Combine(folder, "dir.json"));
+            foreach (var path in new[] { output, Path.Combine(folder, "dir.json") })
+                Assert.Throws<Exception>(() => Ui.Run(() =>
+                {
+                    using (Ui.AnswerDialogs(DialogResult.OK))
+                        TextRegexerHelper.SaveToBeTranslatedTextFormDirectory(folder, null, new[] { new TextRegexer("T\\(\"[^\"]+\"\\)", 3, 2) }, path);
+                }));
+            Assert.Equal("{\"Saved\":", File.ReadAllText(output));
         }
     }
 }

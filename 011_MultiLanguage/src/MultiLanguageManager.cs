@@ -741,6 +741,8 @@ namespace MultiLanguage
                     if (File.Exists(path))
                     {
                         var dic = JsonHelper.JsonDeserializeFromFile<Dictionary<string, string>>(path, out string error);
+                        // A file that cannot be read is left as it is, so its translations are not lost.
+                        if (dic == null && !string.IsNullOrEmpty(error)) throw new Exception(path + ": " + error);
                         if (dic != null)
                         {
                             foreach (var item in dic)
@@ -755,7 +757,8 @@ namespace MultiLanguage
                     }
 
                     //排序-写入文件
-                    JsonHelper.JsonSerializeToFile(langItems.OrderBy(li => li.Key).ToDictionary(k => k.Key, v => v.Value), path, out string err);
+                    if (!JsonHelper.JsonSerializeToFile(langItems.OrderBy(li => li.Key).ToDictionary(k => k.Key, v => v.Value), path, out string err))
+                        throw new Exception(path + ": " + err);
                 }
             }
             catch (Exception ex)

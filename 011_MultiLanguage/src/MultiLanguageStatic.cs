@@ -102,9 +102,8 @@ namespace MultiLanguage
             {
                 return false;
             }
-            // Escape expansion runs only when the text already holds a real line break; text
-            // holding only the two characters "\n" is returned unchanged.
-            if (str.IndexOf("\n") > -1)
+            // Escape expansion runs when the text holds the two characters "\n".
+            if (str.IndexOf("\\n") > -1)
             {
                 System.Console.WriteLine(str);
                 str = str.Replace("\\r", "\r").Replace("\\n", "\n").Replace("\\t", "\t");

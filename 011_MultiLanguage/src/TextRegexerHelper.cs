@@ -120,6 +120,8 @@ namespace MultiLanguage
                     if (File.Exists(path))
                     {
                         var oldLangItems = JsonDeserializeFromFile<Dictionary<string, string>>(path, out err);
+                        // A file that cannot be read is left as it is, so its translations are not lost.
+                        if (oldLangItems == null && !string.IsNullOrEmpty(err)) throw new Exception(path + ": " + err);
                         if (oldLangItems != null)
                         {
                             // Existing translations win: a key still found in the sources keeps
@@ -136,6 +138,7 @@ namespace MultiLanguage
                     bool b = JsonSerializeToFile(langItems.
                         OrderBy(li => li.Key).
                         ToDictionary(k => k.Key, v => v.Value), path, out err);
+                    if (!b) throw new Exception(path + ": " + err);
                 }
             }
             catch (Exception ex)

@@ -25,9 +25,9 @@ namespace MultiLanguage.SystemControls
         public List<LanguageItem> LanguageItems(object control, string baseName)
         {
             var MultilingualDataGridViewCell = (DataGridViewCell)control;
-            // Only cells whose ValueType is a value type produce an entry; any other type yields
-            // null.
-            if (!MultilingualDataGridViewCell.ValueType.IsValueType)
+            // Cells whose ValueType is a value type, such as numbers, yield null; text cells produce
+            // an entry.
+            if (MultilingualDataGridViewCell.ValueType.IsValueType)
                 return null;
             return new List<LanguageItem>
             {
