@@ -35,12 +35,13 @@ namespace Tests
         [Fact]
         public void A_window_is_translated_from_a_csv_file_by_control_path()
         {
-            MultilingualManager.LoadLanguage(WriteLanguage("de.csv",
+            var german = WriteLanguage("de.csv",
                 new[] { "Examples.DemoPathWindow.Text", "text", "Hauptfenster" },
                 new[] { "Examples.DemoPathWindow.Font", "font", "Arial, 12pt, style=Bold" },
                 new[] { "Examples.DemoPathWindow.save.Text", "text", "Speichern" },
                 new[] { "Examples.DemoPathWindow.general.Text", "text", "Allgemein" },
-                new[] { "Examples.DemoPathWindow.root.Text", "text", "Wurzel" }));
+                new[] { "Examples.DemoPathWindow.root.Text", "text", "Wurzel" });
+            MultilingualManager.LoadLanguage(german);
             Assert.False(MultilingualManager.RightToLeft);
             Assert.Null(MultilingualManager.GetText("Examples.DemoPathWindow.status.Text"));
             Assert.Null(MultilingualManager.GetFont("Examples.DemoPathWindow.Text"));
@@ -61,6 +62,22 @@ namespace Tests
             MultilingualManager.Apply("Examples", w);
             Assert.Equal(RightToLeft.Yes, w.RightToLeft);
             Assert.True(w.RightToLeftLayout);
+
+            // a second right-to-left language keeps the mirrored layout; a left-to-right one mirrors it back
+            int mirroredLeft = w.Combo.Left;
+            Assert.NotEqual(10, mirroredLeft);
+            var panel = new UserControl { Name = "panel", Width = 200 };
+            var inner = new Button { Left = 10, Width = 50 };
+            panel.Controls.Add(inner);
+            MultilingualManager.Apply("Examples", panel);
+            MultilingualManager.Apply("Examples", panel);
+            MultilingualManager.Apply("Examples", w);
+            Assert.Equal((mirroredLeft, 140), (w.Combo.Left, inner.Left));
+            MultilingualManager.LoadLanguage(german);
+            MultilingualManager.Apply("Examples", w);
+            MultilingualManager.Apply("Examples", panel);
+            Assert.Equal((RightToLeft.No, false, 10), (w.RightToLeft, w.RightToLeftLayout, w.Combo.Left));
+            Assert.Equal((RightToLeft.No, 10), (panel.RightToLeft, inner.Left));
         }
 
         static T Find<T>(Control parent, string name) where T : class => parent.Controls.Find(name, true).Single() as T;
@@ -70,8 +87,13 @@ namespace Tests
         {
             var path = Path.Combine(dir, "export.csv");
             Dictionary<string, LanguageItem> written = null;
+            var reported = new List<string>();
             Ui.Run(() =>
             {
+                // a message shown while the filter's click runs is closed by a timer of its own
+                var closer = new System.Windows.Forms.Timer { Interval = 300 };
+                closer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !(f is FormFilter)).ToList().ForEach(f => { reported.Add(f.GetType().Name); f.Close(); });
+                closer.Start();
                 var timer = Ui.AnswerDialogs(DialogResult.None, dialog =>
                 {
                     if (!(dialog is FormFilter)) return;
@@ -84,14 +106,18 @@ namespace Tests
                     filter.chkFilterName.Checked = true;
                     filter.cmbNameType.SelectedIndex = 1; // regex
                     filter.cmbNameFunc.SelectedIndex = 1; // does not contain
+                    filter.txtName.Text = "(";
+                    filter.btnChecked.PerformClick(); // reported, and no row changes
                     filter.txtName.Text = @"\.STATUS\.";
                     filter.btnChecked.PerformClick();
                     Find<Button>(dialog, "btnOK").PerformClick();
                 });
                 written = MultilingualManager.Export("Examples", new DemoPathWindow(), path);
                 timer.Dispose();
+                closer.Dispose();
             });
             Assert.NotNull(written);
+            Assert.Equal(new[] { "MessageBoxForm" }, reported);
             Assert.All(written.Values, item => Assert.Equal(LanguageItemType.Text, item.LanguageItemType));
             Assert.DoesNotContain("Examples.DemoPathWindow.status.Text", written.Keys);
             Assert.Contains("Examples.DemoPathWindow.save.Text", written.Keys);
@@ -113,14 +139,19 @@ namespace Tests
             ["b.Text"] = new LanguageItem("b.Text", "World"),
         };
 
-        Dictionary<string, LanguageItem> RunV1(Action<FormFilter_v1> drive)
+        Dictionary<string, LanguageItem> RunV1(Action<FormFilter_v1> drive, List<string> reported = null)
         {
             Dictionary<string, LanguageItem> result = null;
             Ui.Run(() =>
             {
+                // a message shown while a filter's click runs is closed by a timer of its own
+                var closer = new System.Windows.Forms.Timer { Interval = 300 };
+                closer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !(f is FormFilter_v1)).ToList().ForEach(f => { reported?.Add(f.GetType().Name); f.Close(); });
+                closer.Start();
                 var timer = Ui.AnswerDialogs(DialogResult.None, d => drive((FormFilter_v1)d));
                 result = new FormFilter_v1().ShowDialog(Items());
                 timer.Dispose();
+                closer.Dispose();
             });
             return result;
         }
@@ -128,14 +159,29 @@ namespace Tests
         [Fact]
         public void FormFilter_v1_ok_keeps_the_ticked_items_and_cancel_gives_null()
         {
+            var reported = new List<string>();
             var kept = RunV1(d =>
             {
+                // an unbalanced regex, for the name and then for the value, is reported and changes no row
+                Find<CheckBox>(d, "chkFilterName").Checked = true;
+                Find<ComboBox>(d, "cmbNameType").SelectedIndex = 1;
+                Find<TextBox>(d, "txtName").Text = "(";
+                Find<Button>(d, "btnChecked").PerformClick();
+                Find<CheckBox>(d, "chkFilterName").Checked = false;
+                Find<CheckBox>(d, "chkFilterValue").Checked = true;
+                Find<ComboBox>(d, "cmbValueType").SelectedIndex = 1;
+                Find<TextBox>(d, "txtValue").Text = "[";
+                Find<Button>(d, "btnChecked").PerformClick();
+                Find<CheckBox>(d, "chkFilterValue").Checked = false;
+                Find<ComboBox>(d, "cmbNameType").SelectedIndex = 0;
+                Find<TextBox>(d, "txtName").Text = "";
                 Find<CheckBox>(d, "chkFilterName").Checked = true; // an empty name matches every row
                 Find<CheckBox>(d, "chkFilterType").Checked = true;
                 Find<ComboBox>(d, "cmbType").SelectedIndex = 1; // text
                 Find<Button>(d, "btnUnChecked").PerformClick();
                 Find<Button>(d, "btnOK").PerformClick();
-            });
+            }, reported);
+            Assert.Equal(new[] { "MessageBoxForm", "MessageBoxForm" }, reported);
             Assert.Equal(new[] { "a.Font" }, kept.Keys);
             Assert.Equal(new[] { "a.Text", "b.Text" }, File.ReadAllLines(FilterFile));
 

@@ -205,7 +205,7 @@ namespace Multilingual {
 
         /// <summary>
         /// When lg is true, comparison is case-sensitive; otherwise it ignores case. Any type other
-        /// than "普通文本" treats input as a regex, and an invalid pattern throws ArgumentException.
+        /// than "普通文本" treats input as a regex, which btnFilter_Click has checked.
         /// Any func other than the three named ones means the negated whole-text match.
         /// </summary>
         private bool IsFilter(string text, string input, string type, string func, bool lg) {
@@ -224,14 +224,19 @@ namespace Multilingual {
                 else if (func == "不包含")
                     return !Regex.IsMatch(text, input, lg ? RegexOptions.Singleline : RegexOptions.Singleline | RegexOptions.IgnoreCase);
                 else if (func == "匹配")
-                    return Regex.IsMatch(text, "^" + input + "$", lg ? RegexOptions.Singleline : RegexOptions.Singleline | RegexOptions.IgnoreCase);
+                    return Regex.IsMatch(text, "^(?:" + input + ")$", lg ? RegexOptions.Singleline : RegexOptions.Singleline | RegexOptions.IgnoreCase);
                 else
-                    return !Regex.IsMatch(text, "^" + input + "$", lg ? RegexOptions.Singleline : RegexOptions.Singleline | RegexOptions.IgnoreCase);
+                    return !Regex.IsMatch(text, "^(?:" + input + ")$", lg ? RegexOptions.Singleline : RegexOptions.Singleline | RegexOptions.IgnoreCase);
             }
         }
 
         private void btnFilter_Click(object sender, EventArgs e) {
             ToolStripButton btn = sender as ToolStripButton;
+            // A regex that does not parse is reported and no row changes.
+            if (ucFilter1.chkFilterName.Checked && ucFilter1.cmbNameType.SelectedItem.ToString() != "普通文本" && !CheckPattern(this, ucFilter1.txtName.Text.Trim()))
+                return;
+            if (ucFilter1.chkFilterValue.Checked && ucFilter1.cmbValueType.SelectedItem.ToString() != "普通文本" && !CheckPattern(this, ucFilter1.txtValue.Text.Trim()))
+                return;
             foreach (DataGridViewRow row in dgvLanguages.Rows) {
                 if (!row.Visible)
                     continue;
@@ -255,6 +260,19 @@ namespace Multilingual {
                     status = status && item.LanguageItemType == type;
                 }
                 SetStatus(btn, row, status);
+            }
+        }
+
+        /// <summary>
+        /// Shows why a regex pattern does not parse; true when it parses. FormFilter_v1 uses it too.
+        /// </summary>
+        internal static bool CheckPattern(IWin32Window owner, string pattern) {
+            try {
+                new Regex(pattern);
+                return true;
+            } catch (ArgumentException ex) {
+                MessageBox.Show(owner, ex.Message);
+                return false;
             }
         }
 

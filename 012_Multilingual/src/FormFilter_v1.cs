@@ -69,6 +69,11 @@ namespace Multilingual {
         /// </summary>
         private void btnFilter_Click(object sender,EventArgs e) {
             Button btn = sender as Button;
+            // A regex that does not parse is reported and no row changes.
+            if (chkFilterName.Checked && cmbNameType.SelectedItem.ToString() != "普通文本" && !FormFilter.CheckPattern(this, txtName.Text.Trim()))
+                return;
+            if (chkFilterValue.Checked && cmbValueType.SelectedItem.ToString() != "普通文本" && !FormFilter.CheckPattern(this, txtValue.Text.Trim()))
+                return;
             if (chkFilterName.Checked) {
                 // The input is trimmed before use, so leading or trailing spaces in a name can
                 // never be part of the search.
@@ -109,17 +114,17 @@ namespace Multilingual {
                             SetStatus(btn,row,!Regex.IsMatch(item.Name,name));
                         }
                     } else if (cmbNameFunc.SelectedItem.ToString() == "匹配") {
-                        // "匹配" in regex mode anchors the user's pattern with ^ and $, so it must
+                        // "匹配" in regex mode anchors the whole user pattern with ^ and $, so it must
                         // match the whole name. "包含" lets it match anywhere. The text is inserted
                         // as a pattern without escaping.
                         foreach (DataGridViewRow row in dgvLanguages.Rows) {
                             LanguageItem item = row.Tag as LanguageItem;
-                            SetStatus(btn,row,Regex.IsMatch(item.Name,"^" + name + "$"));
+                            SetStatus(btn,row,Regex.IsMatch(item.Name,"^(?:" + name + ")$"));
                         }
                     } else {
                         foreach (DataGridViewRow row in dgvLanguages.Rows) {
                             LanguageItem item = row.Tag as LanguageItem;
-                            SetStatus(btn,row,!Regex.IsMatch(item.Name,"^" + name + "$"));
+                            SetStatus(btn,row,!Regex.IsMatch(item.Name,"^(?:" + name + ")$"));
                         }
                     }
                 }
@@ -162,12 +167,12 @@ namespace Multilingual {
                     } else if (cmbValueFunc.SelectedItem.ToString() == "匹配") {
                         foreach (DataGridViewRow row in dgvLanguages.Rows) {
                             LanguageItem item = row.Tag as LanguageItem;
-                            SetStatus(btn,row,Regex.IsMatch(item.Value,"^" + value + "$"),1);
+                            SetStatus(btn,row,Regex.IsMatch(item.Value,"^(?:" + value + ")$"),1);
                         }
                     } else {
                         foreach (DataGridViewRow row in dgvLanguages.Rows) {
                             LanguageItem item = row.Tag as LanguageItem;
-                            SetStatus(btn,row,!Regex.IsMatch(item.Value,"^" + value + "$"),1);
+                            SetStatus(btn,row,!Regex.IsMatch(item.Value,"^(?:" + value + ")$"),1);
                         }
                     }
                 }

@@ -17,11 +17,13 @@ namespace Multilingual.SystemControls
             if (items != null)
             {
                 // Clearing first makes the translated list replace the designer items rather than
-                // append to them.
+                // append to them. The selected position is kept.
+                int selected = ctrl.SelectedIndex;
                 ctrl.Items.Clear();
                 // Entries are joined by CRLF, so "Red\r\nBlue" gives two items; an empty string
                 // still yields one empty item.
                 ctrl.Items.AddRange(items.Split(new string[] { "\r\n" }, System.StringSplitOptions.None));
+                if (selected < ctrl.Items.Count) ctrl.SelectedIndex = selected;
             }
 
             System.Drawing.Font reverse = MultilingualManager.GetFont(baseName + "." + ctrl.Name + ".Font");

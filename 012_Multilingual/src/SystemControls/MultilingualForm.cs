@@ -22,14 +22,20 @@ namespace Multilingual.SystemControls
             if (reverse != null)
                 ctrl.Font = reverse;
 
-            // Layout is mirrored only when switching to a right-to-left language; nothing here
-            // restores left-to-right.
-            if (MultilingualManager.RightToLeft)
+            // Layout is mirrored once when switching to a right-to-left language, and mirrored back
+            // when switching to a left-to-right one.
+            if (MultilingualManager.RightToLeft && !ctrl.RightToLeftLayout)
             {
                 ctrl.RightToLeft = RightToLeft.Yes;
                 // RightToLeft alone does not mirror a form's layout; RightToLeftLayout is also
                 // needed.
                 ctrl.RightToLeftLayout = true;
+                UILayout.FormReverse(ctrl);
+            }
+            else if (!MultilingualManager.RightToLeft && ctrl.RightToLeftLayout)
+            {
+                ctrl.RightToLeft = RightToLeft.No;
+                ctrl.RightToLeftLayout = false;
                 UILayout.FormReverse(ctrl);
             }
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace Multilingual.SystemControls
@@ -8,6 +9,9 @@ namespace Multilingual.SystemControls
     /// </summary>
     public class MultilingualUserControl : IMultilingualControl
     {
+        // The user controls mirrored for the current right-to-left language.
+        static readonly ConditionalWeakTable<UserControl, object> mirrored = new ConditionalWeakTable<UserControl, object>();
+
         #region IMultilingualControl Members
 
         public void Change(object control, string baseName)
@@ -22,11 +26,16 @@ namespace Multilingual.SystemControls
             if (f != null)
                 uc.Font = f;
 
-            // Mirroring runs on every call, so calling Change twice in right-to-left mode flips
-            // the layout back.
-            if (MultilingualManager.RightToLeft)
+            // Mirroring runs once for a right-to-left language, and is undone for a left-to-right one.
+            if (MultilingualManager.RightToLeft && !mirrored.TryGetValue(uc, out _))
             {
                 uc.RightToLeft = RightToLeft.Yes;
+                UILayout.ControlReverse(uc);
+                mirrored.Add(uc, null);
+            }
+            else if (!MultilingualManager.RightToLeft && mirrored.Remove(uc))
+            {
+                uc.RightToLeft = RightToLeft.Inherit;
                 UILayout.ControlReverse(uc);
             }
         }
