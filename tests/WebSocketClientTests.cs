@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading;
 using StandIns;
 using WebRTCFramework.WebSocket;
@@ -34,6 +39,9 @@ namespace Tests
             port = relay.Port;
             var (a, fromRelayA) = Open(relay.Url);
             var (b, fromRelayB) = Open(relay.Url);
+            var (limited, _) = Open(relay.Url);
+            limited.MaxReconnectAttempts = 2;
+            limited.SendMessage("{\"Type\":\"Join\",\"Room\":{\"Identity\":\"room9\"},\"Client\":{\"Identity\":\"L\"}}");
             a.SendMessage("{\"Type\":\"Join\",\"Room\":{\"Identity\":\"room1\"},\"Client\":{\"Identity\":\"A\"}}");
             Thread.Sleep(200);
             var joinB = "{\"Type\":\"Join\",\"Room\":{\"Identity\":\"room1\"},\"Client\":{\"Identity\":\"B\"}}";
@@ -50,6 +58,10 @@ namespace Tests
             a.Opened += (s, e) => opened++;
             relay.Dispose();
             WaitFor(() => closed == 1);
+            // the limited client stops after its two failed attempts
+            WaitFor(() => limited.ReconnectAttempts >= 2);
+            Thread.Sleep(1000);
+            Assert.Equal((2, WebSocketStatus.Closed), (limited.ReconnectAttempts, limited.Status));
             Assert.Throws<InvalidOperationException>(() => a.SendMessage("lost"));
             using (var again = new SignalingRelay(port))
             {
@@ -59,6 +71,37 @@ namespace Tests
                 b.CloseAsync().Wait();
                 Assert.Equal(WebSocketStatus.Closed, a.Status);
             }
+        }
+
+        [Fact]
+        public void A_binary_message_carries_just_the_bytes_received()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                using (var tcp = listener.AcceptTcpClient())
+                {
+                    var stream = tcp.GetStream();
+                    var reader = new StreamReader(stream, Encoding.ASCII);
+                    string line, key = null;
+                    while ((line = reader.ReadLine()).Length > 0)
+                        if (line.StartsWith("Sec-WebSocket-Key:")) key = line.Substring(18).Trim();
+                    var accept = Convert.ToBase64String(SHA1.Create().ComputeHash(Encoding.ASCII.GetBytes(key + "258EAFA5-E914-47DA-95CA-C5AB0DC85B11")));
+                    var answer = Encoding.ASCII.GetBytes("HTTP/1.1 101 Switching Protocols\r\nUpgrade: websocket\r\nConnection: Upgrade\r\nSec-WebSocket-Accept: " + accept + "\r\n\r\n");
+                    stream.Write(answer, 0, answer.Length);
+                    stream.Write(new byte[] { 0x82, 3, 1, 2, 3 }, 0, 5);
+                    Thread.Sleep(2000);
+                }
+            }) { IsBackground = true }.Start();
+            var client = new WebSocketClient("ws://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/");
+            byte[] received = null;
+            client.MessageReceived += (s, e) => received = e.RawData;
+            client.OpenAsync().Wait();
+            WaitFor(() => received != null);
+            Assert.Equal(new byte[] { 1, 2, 3 }, received);
+            client.CloseAsync().Wait();
+            listener.Stop();
         }
     }
 }

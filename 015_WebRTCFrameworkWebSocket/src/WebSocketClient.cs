@@ -235,9 +235,9 @@ namespace WebRTCFramework.WebSocket
 								CloseTextStream ();
 							}
 						} else if (receiveMsg.MessageType == WebSocketMessageType.Binary) {
-							// RawData is the whole 32 KB buffer, not just the receiveMsg.Count
-							// bytes, and each chunk is raised separately with its own
-							// EndOfMessage.
+							// RawData holds just the receiveMsg.Count bytes received, and each chunk
+							// is raised separately with its own EndOfMessage.
+							Array.Resize (ref buffer, receiveMsg.Count);
 							var args = new WebSocketMessageEventArgs(WebSocketMessageType.Binary,string.Empty, buffer, receiveMsg.EndOfMessage);
 							MessageReceived?.Invoke(WebSocket, args);
 						} 
@@ -392,10 +392,14 @@ namespace WebRTCFramework.WebSocket
 					Status = WebSocketStatus.Reconncting;
 					await OpenAsync ();
 					// A failed attempt leaves Status unchanged, so another attempt is scheduled
-					// after ReconnectInterval.
+					// after ReconnectInterval, until MaxReconnectAttempts have been counted.
 					if (Status != WebSocketStatus.Open) {
 						Status = WebSocketStatus.Closed;
-						Reconnect ();
+						if (MaxReconnectAttempts > 0 && ReconnectAttempts >= MaxReconnectAttempts) {
+							CompleteClose = true;
+						} else {
+							Reconnect ();
+						}
 					}
 				}
 			});
