@@ -54,7 +54,7 @@ namespace XSpinnerDll
 			//判断thesaurus参数
 			if( !string.IsNullOrEmpty(thesaurus) )
 			{
-				postData += string.Format( "&thesaurus={0}", thesaurus );
+				postData += string.Format( "&thesaurus={0}", HttpUtility.UrlEncode( thesaurus ) );
 			}
 			return xspinner();
 		}
