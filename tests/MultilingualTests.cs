@@ -90,10 +90,7 @@ namespace Tests
             var reported = new List<string>();
             Ui.Run(() =>
             {
-                // a message shown while the filter's click runs is closed by a timer of its own
-                var closer = new System.Windows.Forms.Timer { Interval = 300 };
-                closer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !(f is FormFilter)).ToList().ForEach(f => { reported.Add(f.GetType().Name); f.Close(); });
-                closer.Start();
+                var closer = Ui.CloseDialogsBesides<FormFilter>(reported);
                 var timer = Ui.AnswerDialogs(DialogResult.None, dialog =>
                 {
                     if (!(dialog is FormFilter)) return;
@@ -144,10 +141,7 @@ namespace Tests
             Dictionary<string, LanguageItem> result = null;
             Ui.Run(() =>
             {
-                // a message shown while a filter's click runs is closed by a timer of its own
-                var closer = new System.Windows.Forms.Timer { Interval = 300 };
-                closer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !(f is FormFilter_v1)).ToList().ForEach(f => { reported?.Add(f.GetType().Name); f.Close(); });
-                closer.Start();
+                var closer = Ui.CloseDialogsBesides<FormFilter_v1>(reported ?? new List<string>());
                 var timer = Ui.AnswerDialogs(DialogResult.None, d => drive((FormFilter_v1)d));
                 result = new FormFilter_v1().ShowDialog(Items());
                 timer.Dispose();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
@@ -38,6 +39,16 @@ namespace Tests
                 Application.Run(form);
                 if (error != null) throw error;
             });
+        }
+
+        /// <summary>A timer on the calling thread that closes every open dialog that is not a T, noting its type: the messages
+        /// shown while a T's own click runs, when the AnswerDialogs timer that made the click is still in its tick.</summary>
+        public static System.Windows.Forms.Timer CloseDialogsBesides<T>(List<string> closed) where T : Form
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 300 };
+            timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !(f is T)).ToList().ForEach(f => { closed.Add(f.GetType().Name); f.Close(); });
+            timer.Start();
+            return timer;
         }
 
         /// <summary>A timer on the calling thread that closes every other open dialog with the given result.</summary>

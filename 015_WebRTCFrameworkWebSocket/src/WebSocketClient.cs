@@ -91,6 +91,11 @@ namespace WebRTCFramework.WebSocket
 		public int ReconnectAttempts { get; private set; }
 
 		/// <summary>
+		/// True once MaxReconnectAttempts attempts have been counted; never with a limit of 0 or less.
+		/// </summary>
+		private bool ReconnectLimitReached => MaxReconnectAttempts > 0 && ReconnectAttempts >= MaxReconnectAttempts;
+
+		/// <summary>
 		/// 是否正在连接
 		/// </summary>
 		public bool IsConnecting { get; private set; }
@@ -301,7 +306,7 @@ namespace WebRTCFramework.WebSocket
 			if (AutoReconnect) {
 				// A value of 0 or less means unlimited attempts. With 3, reconnecting stops once
 				// three attempts have been counted.
-				if (MaxReconnectAttempts > 0 && ReconnectAttempts >= MaxReconnectAttempts) {
+				if (ReconnectLimitReached) {
 					CompleteClose = true;
 				}
 				if (!CompleteClose) {
@@ -395,7 +400,7 @@ namespace WebRTCFramework.WebSocket
 					// after ReconnectInterval, until MaxReconnectAttempts have been counted.
 					if (Status != WebSocketStatus.Open) {
 						Status = WebSocketStatus.Closed;
-						if (MaxReconnectAttempts > 0 && ReconnectAttempts >= MaxReconnectAttempts) {
+						if (ReconnectLimitReached) {
 							CompleteClose = true;
 						} else {
 							Reconnect ();
