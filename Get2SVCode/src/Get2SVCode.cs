@@ -11,8 +11,7 @@ namespace Get2SVCode
             var secretKeyBytes = Base32Encoding.ToBytes(SecretKey.Replace(" ", ""));
             // Library defaults apply: 30-second step, SHA-1, six digits.
             var totp = new Totp(secretKeyBytes);
-            string otp = totp.ComputeTotp();
-            return otp.ToString();
+            return totp.ComputeTotp();
         }
     }
 }
