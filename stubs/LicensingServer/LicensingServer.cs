@@ -1,4 +1,4 @@
-// Stand-in for the maker's licensing server that 002_Elvifen asks (POST id=... to /Client/IsInUse).
+// Stand-in for the maker's licensing server that Elvifen asks (POST id=... to /Client/IsInUse).
 // It always refuses: every id is answered "0", which the client maps to "stopped". It issues no key.
 // Start: mono LicensingServer.exe <port>, then point the client's proxy setting (http_proxy) at it.
 using System;
