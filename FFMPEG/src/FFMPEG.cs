@@ -10,7 +10,7 @@ namespace FFMPEG
             try
             {
                 string Parameters = string.Format("-y -i \"{0}\" -r 3 \"{1}\"", QuoteSafe(GifPath), QuoteSafe(SmallGifPath));
-                string ErrorText = RunMyProcess(Parameters, FFmpegPath);
+                RunMyProcess(Parameters, FFmpegPath);
                 // An exception, such as a bad FFmpegPath or FFmpeg ending with an error, yields "Error:".
                 return "Success";
             }
