@@ -15,8 +15,8 @@ namespace DAL
             if (string.IsNullOrEmpty(spintype)) spintype = "0";
 
             WebClient client = new WebClient();
-            byte[] arr = System.Text.Encoding.UTF8.GetBytes(text);
-            string body = System.Convert.ToBase64String(arr);
+            byte[] arr = Encoding.UTF8.GetBytes(text);
+            string body = Convert.ToBase64String(arr);
             string url = "http://api.spinnerchief.com:9001/apikey=YOUR_API_KEY" +
                           "&username=" + EscapeValue(username) +
                           "&password=" + EscapeValue(password) +
@@ -27,7 +27,7 @@ namespace DAL
                           "&original=" + EscapeValue(original) +
                           "&protectwords=" + EscapeValue(protectwords);
             string stringResult = client.UploadString(url, "POST", body);
-            stringResult = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(stringResult));
+            stringResult = Encoding.UTF8.GetString(Convert.FromBase64String(stringResult));
 
             return stringResult;
         }
