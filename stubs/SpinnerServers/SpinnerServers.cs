@@ -1,7 +1,7 @@
 // Stand-ins for two text-spinning services that no one can have here:
 // - the SpinnerChief web API that DAL posts to (reached through the proxy setting, like the licensing stand-in):
 //   parameters in the path after "/", separated by '&'; the body is the text in base64; the answer is base64.
-// - the X-Spinner program's local HTTP API that 016_XSpinnerDll posts a form to (xstext, spintype, removeold,
+// - the X-Spinner program's local HTTP API that XSpinnerDll posts a form to (xstext, spintype, removeold,
 //   protectw, spinway, thesaurus); the answer is the rewritten text.
 // Both rewrite for real with one small synonym list, leaving protected words as they are.
 // Start: mono SpinnerServers.exe <spinnerchief port> <xspinner port>

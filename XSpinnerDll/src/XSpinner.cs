@@ -27,17 +27,16 @@ namespace XSpinnerDll
 			//判断spintype参数
 			if( spintype != "0" && spintype != "1" )
 			{
-				// Any other value, including null, becomes "1", so the ToString call below never
-				// sees null.
+				// Any other value, including null, becomes "1".
 				spintype = "1";
 			}
-			postData += string.Format( "&spintype={0}", spintype.ToString() );
+			postData += string.Format( "&spintype={0}", spintype );
 			//判断removeold参数
 			if( removeold != "0" && removeold != "1" )
 			{
 				removeold = "0";
 			}
-			postData += string.Format( "&removeold={0}", removeold.ToString() );
+			postData += string.Format( "&removeold={0}", removeold );
 			//判断protectw参数
 			if( string.IsNullOrEmpty( protectw ) )
 			{
@@ -50,7 +49,7 @@ namespace XSpinnerDll
 			{
 				spinway = "0";
 			}
-			postData += string.Format( "&spinway={0}", spinway.ToString() );
+			postData += string.Format( "&spinway={0}", spinway );
 			//判断thesaurus参数
 			if( !string.IsNullOrEmpty(thesaurus) )
 			{
@@ -67,10 +66,10 @@ namespace XSpinnerDll
 				//构造webclient对象
 				WebClient client = new WebClient();
 				string url = string.Format( "http://{0}:{1}", listenIP, listenPort );
-				byte[] bytes = System.Text.Encoding.UTF8.GetBytes( postData );
+				byte[] bytes = Encoding.UTF8.GetBytes( postData );
 				//请求文章洗稿
 				byte[] rets = client.UploadData( url, "POST", bytes );
-				string strRet = System.Text.Encoding.UTF8.GetString( rets );
+				string strRet = Encoding.UTF8.GetString( rets );
 				return strRet;
 			}
 			catch
