@@ -51,13 +51,13 @@ namespace CommonLibExtend
         public static List<PicturesInfo> GetAllPictureInfos(this ISheet sheet, int? minRow, int? maxRow, int? minCol, int? maxCol, bool onlyInternal = true)
         {
             // Only the two NPOI sheet types are handled; any other ISheet implementation throws.
-            if (sheet is HSSFSheet) // xls
+            if (sheet is HSSFSheet hssfSheet) // xls
             {
-                return GetAllPictureInfos((HSSFSheet)sheet, minRow, maxRow, minCol, maxCol, onlyInternal);
+                return GetAllPictureInfos(hssfSheet, minRow, maxRow, minCol, maxCol, onlyInternal);
             }
-            else if (sheet is XSSFSheet) // xlsx
+            else if (sheet is XSSFSheet xssfSheet) // xlsx
             {
-                return GetAllPictureInfos((XSSFSheet)sheet, minRow, maxRow, minCol, maxCol, onlyInternal);
+                return GetAllPictureInfos(xssfSheet, minRow, maxRow, minCol, maxCol, onlyInternal);
             }
             else
             {
@@ -76,9 +76,8 @@ namespace CommonLibExtend
                 var list = agc.Children;
                 foreach (var item in list)
                 {
-                    if (item is HSSFPicture)
+                    if (item is HSSFPicture picture)
                     {
-                        HSSFPicture picture = (HSSFPicture)item;
                         // The cast assumes HSSF pictures always carry a client anchor, not a child
                         // anchor.
                         HSSFClientAnchor anchor = (HSSFClientAnchor)picture.Anchor;
@@ -98,20 +97,17 @@ namespace CommonLibExtend
 
             // Pictures in xlsx live in drawing parts related to the sheet, so each related part is
             // scanned rather than the sheet itself.
-            var relations = ((NPOI.POIXMLDocumentPart)sheet).GetRelations();
+            var relations = sheet.GetRelations();
 
             foreach (var relation in relations)
             {
-                if (relation is XSSFDrawing)
-
+                if (relation is XSSFDrawing drawing)
                 {
-                    XSSFDrawing drawing = (XSSFDrawing)relation;
                     var drawingShapesList = drawing.GetShapes();
                     foreach (var drawingShape in drawingShapesList)
                     {
-                        if (drawingShape is XSSFPicture)
+                        if (drawingShape is XSSFPicture picture)
                         {
-                            XSSFPicture picture = (XSSFPicture)drawingShape;
                             // The span comes from the picture's preferred size, computed from the
                             // image dimensions, not from the anchor stored in the file.
                             IClientAnchor anchor = picture.GetPreferredSize();
