@@ -1,4 +1,4 @@
-// Stand-in for MailBee.NET (a commercial mail library no registry serves), with only the members 009_GetEmail
+// Stand-in for MailBee.NET (a commercial mail library no registry serves), with only the members GetEmail
 // calls. It hands the POP3, IMAP and MIME work to MailKit and MimeKit; the licence key is only stored.
 using System;
 using System.Collections;

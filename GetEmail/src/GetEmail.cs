@@ -29,11 +29,11 @@ namespace GetEmail
         {
             if (protocol == "POP3")
             {
-                return this.GetEmailsByPOP3(email, password, server, port, ssl, fromEmail, subjectContains, regexString, emailCount, fromWhere).ToString();
+                return this.GetEmailsByPOP3(email, password, server, port, ssl, fromEmail, subjectContains, regexString, emailCount, fromWhere);
             }
             else
             {
-                return this.GetEmailsByIMAP(email, password, server, port, ssl, fromEmail, subjectContains, regexString, emailCount, fromWhere,deletedEmail).ToString();
+                return this.GetEmailsByIMAP(email, password, server, port, ssl, fromEmail, subjectContains, regexString, emailCount, fromWhere,deletedEmail);
             }
         }
 
@@ -47,7 +47,6 @@ namespace GetEmail
             MailResult = new List<MailMessage>();
             Pop3 POP3 = new Pop3();
 
-            string result;
             try
             {
                 // Any ssl value containing "yes" in any case enables TLS on connect. Otherwise the
@@ -63,8 +62,7 @@ namespace GetEmail
                 }
                 catch
                 {
-                    result = "Error:Connect server failed";
-                    return result;
+                    return "Error:Connect server failed";
                 }
 
                 try
@@ -73,8 +71,7 @@ namespace GetEmail
                 }
                 catch
                 {
-                    result = "Error:Login fail";
-                    return result;
+                    return "Error:Login fail";
                 }
 
                 if (POP3.InboxMessageCount > 0)
@@ -97,7 +94,7 @@ namespace GetEmail
                         nendIndex = nGetMailCount;
                     }
 
-                    MailBee.Mime.MailMessageCollection MessageCollectionResult = null;
+                    MailMessageCollection MessageCollectionResult = null;
                     try
                     {
                         // POP3 message indexes are 1-based, so the 0-based start is shifted by
@@ -108,11 +105,10 @@ namespace GetEmail
                     }
                     catch
                     {
-                        result = "Error:Download msg fail";
-                        return result;
+                        return "Error:Download msg fail";
                     }
 
-                    foreach (MailBee.Mime.MailMessage item in MessageCollectionResult)
+                    foreach (MailMessage item in MessageCollectionResult)
                     {
                         MailResult.Add(item);
                     }
@@ -120,7 +116,7 @@ namespace GetEmail
                     // Messages are ordered by their Date header, newest first, so the most recent
                     // match wins even if server order differs.
                     MailResult.Sort((MailMessage x, MailMessage y) => -DateTime.Compare(x.Date, y.Date));
-                    foreach (MailBee.Mime.MailMessage mail in MailResult)
+                    foreach (MailMessage mail in MailResult)
                     {
                         // An empty filter means no filtering. A non-empty filter is trimmed and
                         // matched case-sensitively as a substring of the From text.
@@ -148,8 +144,7 @@ namespace GetEmail
                             // empty capture is treated the same as no match.
                             if (matchvalue != "")
                             {
-                                result = matchvalue;
-                                return result;
+                                return matchvalue;
                             }
                         }
                         else
@@ -157,20 +152,17 @@ namespace GetEmail
                             string matchvalue = System.Text.RegularExpressions.Regex.Match(mail.BodyHtmlText, regexString).ToString();
                             if (matchvalue != "")
                             {
-                                result = matchvalue;
-                                return result;
+                                return matchvalue;
                             }
                         }
                     }
                     // "Error:-1" means messages were read but none passed the filters and the
                     // regex.
-                    result = "Error:-1";
-                    return result;
+                    return "Error:-1";
                 }
                 else
                 {
-                    result = "Error:No email";
-                    return result;
+                    return "Error:No email";
                 }
 
             }
@@ -178,8 +170,7 @@ namespace GetEmail
             {
                 // Every failure is returned as text starting with "Error:". Callers must check for
                 // that prefix rather than catch exceptions.
-                result = "Error:" + ex.Message;
-                return result;
+                return "Error:" + ex.Message;
             }
             finally
             {
@@ -206,7 +197,6 @@ namespace GetEmail
             Imap IMAP = new Imap();
 
             string range;
-            string result;
             try
             {
                 if (ssl.ToLower().Contains("yes"))
@@ -219,8 +209,7 @@ namespace GetEmail
                 }
                 catch
                 {
-                    result = "Error:Connect server failed";
-                    return result;
+                    return "Error:Connect server failed";
                 }
 
                 try
@@ -229,8 +218,7 @@ namespace GetEmail
                 }
                 catch
                 {
-                    result = "Error:Login Fail";
-                    return result;
+                    return "Error:Login Fail";
                 }
 
                 try
@@ -241,8 +229,7 @@ namespace GetEmail
                 }
                 catch
                 {
-                    result = "Error:Failed to enter mail folder";
-                    return result;
+                    return "Error:Failed to enter mail folder";
                 }
 
                 if (IMAP.MessageCount > 0)
@@ -263,24 +250,23 @@ namespace GetEmail
                         range = $"{IMAP.MessageCount - nGetMailCount + 1}:{IMAP.MessageCount}";
                     }
 
-                    MailBee.Mime.MailMessageCollection MessageCollectionResult = null;
+                    MailMessageCollection MessageCollectionResult = null;
                     try
                     {
                         MessageCollectionResult = IMAP.DownloadEntireMessages(range, false);
                     }
                     catch
                     {
-                        result = "Error:Download msg fail";
-                        return result;
+                        return "Error:Download msg fail";
                     }
 
-                    foreach (MailBee.Mime.MailMessage item in MessageCollectionResult)
+                    foreach (MailMessage item in MessageCollectionResult)
                     {
                         MailResult.Add(item);
                     }
 
                     MailResult.Sort((MailMessage x, MailMessage y) => -DateTime.Compare(x.Date, y.Date));
-                    foreach (MailBee.Mime.MailMessage mail in MailResult)
+                    foreach (MailMessage mail in MailResult)
                     {
                         if (fromEmail != "")
                         {
@@ -307,8 +293,7 @@ namespace GetEmail
                                 // sequence number. A UID stays valid even though the list was
                                 // re-sorted by date.
                                 if(deletedEmail == "1") IMAP.DeleteMessages(mail.UidOnServer.ToString(),true);
-                                result = matchvalue;
-                                return result;
+                                return matchvalue;
                             }
                         }
                         else
@@ -317,24 +302,20 @@ namespace GetEmail
                             if (matchvalue != "")
                             {
                                 if (deletedEmail == "1") IMAP.DeleteMessages(mail.UidOnServer.ToString(), true);
-                                result = matchvalue;
-                                return result;
+                                return matchvalue;
                             }
                         }
                     }
-                    result = "Error:-1";
-                    return result;
+                    return "Error:-1";
                 }
                 else
                 {
-                    result = "Error:No email";
-                    return result;
+                    return "Error:No email";
                 }
             }
             catch (Exception ex)
             {
-                result = "Error:" + ex.Message;
-                return result;
+                return "Error:" + ex.Message;
             }
             finally
             {
