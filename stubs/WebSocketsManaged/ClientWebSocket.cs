@@ -1,6 +1,6 @@
 // Stand-in for the System.Net.WebSockets.Client.Managed package (not served): its ClientWebSocket hands every call
 // on to the framework's own System.Net.WebSockets.ClientWebSocket. Also the package's one message string that
-// 015_WebRTCFrameworkWebSocket names.
+// WebRTCFrameworkWebSocket names.
 using System.Threading;
 using System.Threading.Tasks;
 

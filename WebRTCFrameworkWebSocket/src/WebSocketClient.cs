@@ -9,7 +9,7 @@ using System.Linq;
 namespace WebRTCFramework.WebSocket
 {
 	/// <summary>
-	/// WbeSocket客户端
+	/// WebSocket客户端
 	/// </summary>
 	public class WebSocketClient
 	{
