@@ -1,4 +1,4 @@
-// Stand-in for UpdatePro.exe, the outside updater program that 006_BrowserUpDateClass starts next to the host exe.
+// Stand-in for UpdatePro.exe, the outside updater program that BrowserUpDateClass starts next to the host exe.
 // Arguments: true "<exe to restart>" then one group per file: "<note>"|"<staged file>"|"<target file>"|"<staged config>"|"<local config>".
 // It copies each staged file that exists to its target, then the staged config over the local config, then starts the exe.
 using System;

@@ -95,10 +95,9 @@ namespace BrowserUpDateClass
                     }
                     using (FileStream fsRead = new FileStream(ServerConfigurationFile, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
                     {
-                        UTF8Encoding code = new UTF8Encoding();
                         using (StreamReader reader = new StreamReader(fsRead, Encoding.Default))
                         {
-                            var result = reader.ReadToEnd().ToString();
+                            var result = reader.ReadToEnd();
                             dynamic configJson = JsonConvert.DeserializeObject(result);
                             for (int i = 0; i < configJson.Count; i++)
                             {
@@ -108,21 +107,20 @@ namespace BrowserUpDateClass
                                 dllFileADDList.Clear();
                                 datFileADDList.Clear();
 
-                                bool DowmloadLog = HttpDownload(ServerConfigurationFilePath, LoadFileLocation);
+                                bool downloaded = HttpDownload(ServerConfigurationFilePath, LoadFileLocation);
 
                                 FileExists = false;
-                                if (DowmloadLog)
+                                if (downloaded)
                                 {
                                     bool LocalConfiguration = false;
                                     using (FileStream fsReadLocalConfiguration = new FileStream(LocalConfigurationFile, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
                                     {
-                                        UTF8Encoding codeLocalConfiguration = new UTF8Encoding();
                                         using (StreamReader readerLocalConfiguration = new StreamReader(fsReadLocalConfiguration, Encoding.Default))
                                         {
                                             dynamic resultLocalConfiguration = null;
                                             try
                                             {
-                                                resultLocalConfiguration = JsonConvert.DeserializeObject(readerLocalConfiguration.ReadToEnd().ToString());
+                                                resultLocalConfiguration = JsonConvert.DeserializeObject(readerLocalConfiguration.ReadToEnd());
 
                                             }
                                             catch (Exception ex)
@@ -138,10 +136,9 @@ namespace BrowserUpDateClass
                                                     //云端下载下的配置文件
                                                     using (FileStream fsReadServer = new FileStream(LoadFileLocation + "\\" + Path.GetFileName(ServerConfigurationFilePath), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
                                                     {
-                                                        UTF8Encoding codeServer = new UTF8Encoding();
                                                         using (StreamReader readerServer = new StreamReader(fsReadServer, Encoding.Default))
                                                         {
-                                                            configJsonServer = JsonConvert.DeserializeObject(readerServer.ReadToEnd().ToString());
+                                                            configJsonServer = JsonConvert.DeserializeObject(readerServer.ReadToEnd());
 
 
                                                             DllFiletotal = configJsonServer.Count;
@@ -161,7 +158,7 @@ namespace BrowserUpDateClass
 
                                                                             if (!string.IsNullOrEmpty(PeiZhiQuotePath))
                                                                             {//有指定目录地址
-                                                                                if (System.IO.Directory.Exists(Application.StartupPath + "\\" + PeiZhiQuotePath))
+                                                                                if (Directory.Exists(Application.StartupPath + "\\" + PeiZhiQuotePath))
                                                                                 {
                                                                                     Console.WriteLine("文件夹已存在");
                                                                                 }
@@ -169,7 +166,7 @@ namespace BrowserUpDateClass
                                                                                 {
                                                                                     try
                                                                                     {
-                                                                                        System.IO.Directory.CreateDirectory(Application.StartupPath + "\\" + PeiZhiQuotePath);
+                                                                                        Directory.CreateDirectory(Application.StartupPath + "\\" + PeiZhiQuotePath);
                                                                                         Console.WriteLine("文件夹已成功创建");
                                                                                     }
                                                                                     catch (Exception ex)
@@ -234,10 +231,9 @@ namespace BrowserUpDateClass
                                                         //云端下载下的配置文件
                                                         using (FileStream fsReadServer = new FileStream(LoadFileLocation + "\\" + Path.GetFileName(ServerConfigurationFilePath), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
                                                         {
-                                                            UTF8Encoding codeServer = new UTF8Encoding();
                                                             using (StreamReader readerServer = new StreamReader(fsReadServer, Encoding.Default))
                                                             {
-                                                                configJsonServer = JsonConvert.DeserializeObject(readerServer.ReadToEnd().ToString());
+                                                                configJsonServer = JsonConvert.DeserializeObject(readerServer.ReadToEnd());
 
                                                                 DllFiletotal = configJsonServer.Count;
                                                                 for (int j = 0; j < configJsonServer.Count; j++)
@@ -260,7 +256,7 @@ namespace BrowserUpDateClass
 
                                                                                 if (!string.IsNullOrEmpty(PeiZhiQuotePath))
                                                                                 {//有指定目录地址
-                                                                                    if (System.IO.Directory.Exists(Application.StartupPath + "\\" + PeiZhiQuotePath))
+                                                                                    if (Directory.Exists(Application.StartupPath + "\\" + PeiZhiQuotePath))
                                                                                     {
                                                                                         Console.WriteLine("文件夹已存在");
                                                                                     }
@@ -268,7 +264,7 @@ namespace BrowserUpDateClass
                                                                                     {
                                                                                         try
                                                                                         {
-                                                                                            System.IO.Directory.CreateDirectory(Application.StartupPath + "\\" + PeiZhiQuotePath);
+                                                                                            Directory.CreateDirectory(Application.StartupPath + "\\" + PeiZhiQuotePath);
                                                                                             Console.WriteLine("文件夹已成功创建");
                                                                                         }
                                                                                         catch (Exception ex)
@@ -324,7 +320,7 @@ namespace BrowserUpDateClass
 
                                                 if (UpDateMesList.Count != 0)
                                                 {
-                                                    string Tetil = "";
+                                                    string updateNotes = "";
 
                                                     for (int ii = 0; ii < UpDateMesList.Count; ii++)
                                                     {
@@ -334,7 +330,7 @@ namespace BrowserUpDateClass
                                                             {
                                                                 if (UpDateMesList[ii].Split('|')[0] != "\"\"")
                                                                 {
-                                                                    Tetil += UpDateMesList[ii].Split('|')[0] + "\r\n";
+                                                                    updateNotes += UpDateMesList[ii].Split('|')[0] + "\r\n";
                                                                 }
                                                             }
                                                         }
@@ -353,7 +349,7 @@ namespace BrowserUpDateClass
                                                     }
                                                     if (dllFileADDList.Count != 0)
                                                     {
-                                                        DialogResult dialogResult = new FormAlert().NEWShowDialog(Tetil);
+                                                        DialogResult dialogResult = new FormAlert().NEWShowDialog(updateNotes);
                                                         if (dialogResult == DialogResult.Yes)
                                                         {//提示更新 重启退出
                                                             for (int k = 0; k < dllFileADDList.Count; k++)
@@ -441,7 +437,7 @@ namespace BrowserUpDateClass
         {
             try
             {
-                FileStream file = new FileStream(fileName, System.IO.FileMode.Open);
+                FileStream file = new FileStream(fileName, FileMode.Open);
                 System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
                 byte[] retVal = md5.ComputeHash(file);
                 file.Close();
