@@ -1,4 +1,4 @@
-// Stand-in for the fingerprint-browser manager that hosts 005_BrowserLocalApi (the host program is not in the
+// Stand-in for the fingerprint-browser manager that hosts BrowserLocalApi (the host program is not in the
 // repo). It sets ApiController's delegates: profiles kept in memory, one headless chromium per started profile
 // driven through SeleniumBrowser, account attributes and the simulation speed kept in memory, the rights check (the
 // user's own calls allowed, calls carrying a pluginid refused) and a plugin key check that always refuses.

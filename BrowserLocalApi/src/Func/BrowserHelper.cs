@@ -44,17 +44,17 @@ namespace BrowserLocalApi.Func
             BrowserResult result = null;
             if (browser != null)
             {
-                if (browser is IBrowser)
+                if (browser is IBrowser iBrowser)
                 {
-                    result = ibrowserAction?.Invoke(browser as IBrowser);
+                    result = ibrowserAction?.Invoke(iBrowser);
                 }
-                else if (browser is IBrowserNew)
+                else if (browser is IBrowserNew iBrowserNew)
                 {
-                    result = ibrowserNewAction?.Invoke(browser as IBrowserNew);
+                    result = ibrowserNewAction?.Invoke(iBrowserNew);
                 }
-                else if (browser is IDriverBrowser)
+                else if (browser is IDriverBrowser driverBrowser)
                 {
-                    result = idriverBrowserAction?.Invoke(browser as IDriverBrowser);
+                    result = idriverBrowserAction?.Invoke(driverBrowser);
                 }
                 else
                 {
