@@ -17,8 +17,8 @@ namespace Tests
         {
             var blocks = new List<byte[]>();
             var sender = new SendDataParser();
-            sender.AcPutDataToQueue1 = (c, id, type, data) => blocks.Add(data);
-            sender.AcPutDataToQueue2 = (c, id, type, data) => blocks.Add(data);
+            sender.AcPutDataToCommandQueue = (c, id, type, data) => blocks.Add(data);
+            sender.AcPutDataToFileQueue = (c, id, type, data) => blocks.Add(data);
             return (sender, blocks);
         }
 

@@ -41,7 +41,7 @@ namespace SocketHelper
             {
                 isStopRunTask = value;
                 if (value != 1) return;
-                lock (Queue2) Queue2.Clear();
+                lock (FileQueue) FileQueue.Clear();
                 isStopRunTask = -1;
             }
         }
@@ -51,7 +51,7 @@ namespace SocketHelper
             lock (stoppedTasks) stoppedTasks.Add(identification ?? "");
         }
 
-        public void RemvoeStoppedTask(string identification)
+        public void RemoveStoppedTask(string identification)
         {
             lock (stoppedTasks) stoppedTasks.Remove(identification ?? "");
         }
@@ -108,7 +108,7 @@ namespace SocketHelper
                         Drop(socket, "心跳超时，连接已断开");
                         continue;
                     }
-                    PutDataToQueue1(null, "", DatapackType.HeartCheck, SendDataParser.BuildFrame(DatapackType.HeartCheck, new byte[0]));
+                    PutDataToCommandQueue(null, "", DatapackType.HeartCheck, SendDataParser.BuildFrame(DatapackType.HeartCheck, new byte[0]));
                     lastHeart = DateTime.Now;
                 }
                 Thread.Sleep(100);
@@ -126,9 +126,9 @@ namespace SocketHelper
             ClientStateChanged?.Invoke(SocketState.Disconnected, log);
         }
 
-        protected override Socket Target(QueueItem item, bool fromQueue2)
+        protected override Socket Target(QueueItem item, bool fromFileQueue)
         {
-            if (fromQueue2)
+            if (fromFileQueue)
                 lock (stoppedTasks) if (stoppedTasks.Contains(item.Id ?? "")) return null;
             return socket;
         }

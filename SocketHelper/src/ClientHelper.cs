@@ -286,8 +286,8 @@ namespace SocketHelper
 
             itcpClient.FuncAddRecieveData = receiveDataParser.AddRecieveData;
             sendDataParser = new SendDataParser();
-            sendDataParser.AcPutDataToQueue1 = itcpClient.PutDataToQueue1;
-            sendDataParser.AcPutDataToQueue2 = itcpClient.PutDataToQueue2;
+            sendDataParser.AcPutDataToCommandQueue = itcpClient.PutDataToCommandQueue;
+            sendDataParser.AcPutDataToFileQueue = itcpClient.PutDataToFileQueue;
             sendDataParser.AcSendFileStatus = (id, length, dtNow, status) =>
             {
                 RecordLog($"【任务ID：{id}】" + status);
@@ -305,7 +305,7 @@ namespace SocketHelper
 
             itcpClient.StartConnect();
 
-            WaitAction1(connecttime, true, false, () =>
+            WaitAction(connecttime, true, false, () =>
             {
                 return theSocketState == SocketState.Connected || ForceToExitLoop;
             });
@@ -774,7 +774,7 @@ namespace SocketHelper
             sendDataParser.SendText(identification, text, null);
 
             //等待接收结果返回
-            WaitAction2(true, () =>
+            WaitResponseAction(true, () =>
             {
                 return TaskExecuteInfos[identification].SendTextResult != 0 || CheckTaskIsStoped(identification, false);
             });
@@ -827,7 +827,7 @@ namespace SocketHelper
             sendDataParser.SendCommand(identification, DatapackType.Cmd_SendFile_Request, null, fi.Name + "|||" + EncryptTools.MD5File(filepath));
 
             //等待接收文件返回的大小
-            WaitAction2(true, () =>
+            WaitResponseAction(true, () =>
             {
                 return TaskExecuteInfos[identification].LastSentLength > -2 || CheckTaskIsStoped(identification, false);
             });
@@ -850,7 +850,7 @@ namespace SocketHelper
             sendDataParser.SendFile(identification, filepath, TaskExecuteInfos[identification].LastSentLength, null);
 
             //等待接收结果返回
-            WaitAction2(true, () =>
+            WaitResponseAction(true, () =>
             {
                 return TaskExecuteInfos[identification].SendFileResult != 0 || CheckTaskIsStoped(identification, false);
             });
@@ -908,7 +908,7 @@ namespace SocketHelper
 
             if (itcpClient != null)
             {
-                itcpClient.RemvoeStoppedTask(identification);
+                itcpClient.RemoveStoppedTask(identification);
             }
         }
 
@@ -957,7 +957,7 @@ namespace SocketHelper
         /// <param name="waitInterval">最长等待时间，单位秒</param>
         /// <param name="isConnection">是否检查连接IsStart==true，如果TCP断开，则结束连接等待</param>
         /// <param name="isInThread">是否过线程，如果为true，则不调用Application.DoEvents方法</param>
-        private void WaitAction1(long waitInterval, bool isConnection, bool isInThread, Func<bool> func )
+        private void WaitAction(long waitInterval, bool isConnection, bool isInThread, Func<bool> func )
         {
             DateTime dtNow = DateTime.Now;
 
@@ -977,7 +977,7 @@ namespace SocketHelper
         /// 等待，计时从等待开始计时
         /// </summary>
         /// <param name="isInThread">是否过线程，如果为true，则不调用Application.DoEvents方法</param>
-        private bool WaitAction2( bool isInThread, Func<bool> func1  )
+        private bool WaitResponseAction( bool isInThread, Func<bool> func1  )
         {
             while (true)
             {

@@ -19,8 +19,8 @@ namespace SocketHelper
             public byte[] Data;
         }
 
-        protected readonly Queue<QueueItem> Queue1 = new Queue<QueueItem>();
-        protected readonly Queue<QueueItem> Queue2 = new Queue<QueueItem>();
+        protected readonly Queue<QueueItem> CommandQueue = new Queue<QueueItem>();
+        protected readonly Queue<QueueItem> FileQueue = new Queue<QueueItem>();
         private readonly AutoResetEvent queued = new AutoResetEvent(false);
         private Thread senderThread;
         protected volatile bool Running;
@@ -33,9 +33,9 @@ namespace SocketHelper
 
         public int SentCount, ReceivedCount, HeartSentCount, HeartReceivedCount;
 
-        public void PutDataToQueue1(IClient client, string id, DatapackType type, byte[] data) => Put(Queue1, client, id, type, data);
+        public void PutDataToCommandQueue(IClient client, string id, DatapackType type, byte[] data) => Put(CommandQueue, client, id, type, data);
 
-        public void PutDataToQueue2(IClient client, string id, DatapackType type, byte[] data) => Put(Queue2, client, id, type, data);
+        public void PutDataToFileQueue(IClient client, string id, DatapackType type, byte[] data) => Put(FileQueue, client, id, type, data);
 
         private void Put(Queue<QueueItem> queue, IClient client, string id, DatapackType type, byte[] data)
         {
@@ -50,7 +50,7 @@ namespace SocketHelper
         }
 
         /// <summary>The socket an item goes to, or null when it is to be dropped.</summary>
-        protected abstract Socket Target(QueueItem item, bool fromQueue2);
+        protected abstract Socket Target(QueueItem item, bool fromFileQueue);
 
         protected void StartSender()
         {
@@ -64,16 +64,16 @@ namespace SocketHelper
             while (Running)
             {
                 QueueItem item = null;
-                bool fromQueue2 = false;
-                lock (Queue1) if (Queue1.Count > 0) item = Queue1.Dequeue();
+                bool fromFileQueue = false;
+                lock (CommandQueue) if (CommandQueue.Count > 0) item = CommandQueue.Dequeue();
                 if (item == null)
-                    lock (Queue2) if (Queue2.Count > 0) { item = Queue2.Dequeue(); fromQueue2 = true; }
+                    lock (FileQueue) if (FileQueue.Count > 0) { item = FileQueue.Dequeue(); fromFileQueue = true; }
                 if (item == null)
                 {
                     queued.WaitOne(100);
                     continue;
                 }
-                Socket socket = Target(item, fromQueue2);
+                Socket socket = Target(item, fromFileQueue);
                 if (socket == null) continue;
                 try
                 {
@@ -112,8 +112,8 @@ namespace SocketHelper
 
         protected void ClearQueues()
         {
-            lock (Queue1) Queue1.Clear();
-            lock (Queue2) Queue2.Clear();
+            lock (CommandQueue) CommandQueue.Clear();
+            lock (FileQueue) FileQueue.Clear();
         }
     }
 }

@@ -189,8 +189,8 @@ namespace SocketHelper
             itcpServer.FuncAddRecieveData = receiveDataParser.AddRecieveData;
             sendDataParser = new SendDataParser()
             {
-                AcPutDataToQueue1 = itcpServer.PutDataToQueue1,
-                AcPutDataToQueue2 = itcpServer.PutDataToQueue2,
+                AcPutDataToCommandQueue = itcpServer.PutDataToCommandQueue,
+                AcPutDataToFileQueue = itcpServer.PutDataToFileQueue,
                 AcSendFileStatus = (id, length, dtNow, status) =>
                 {
                     RecordLog("【任务ID：" + id + "】" + status);

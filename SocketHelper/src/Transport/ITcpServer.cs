@@ -63,7 +63,7 @@ namespace SocketHelper
         /// <summary>Answers a client's heartbeat.</summary>
         public void GetHeartCheck(IClient client)
         {
-            PutDataToQueue1(client, "", DatapackType.HeartCheck_RP, SendDataParser.BuildFrame(DatapackType.HeartCheck_RP, new byte[0]));
+            PutDataToCommandQueue(client, "", DatapackType.HeartCheck_RP, SendDataParser.BuildFrame(DatapackType.HeartCheck_RP, new byte[0]));
         }
 
         private void AcceptLoop()
@@ -85,7 +85,7 @@ namespace SocketHelper
             }
         }
 
-        protected override Socket Target(QueueItem item, bool fromQueue2)
+        protected override Socket Target(QueueItem item, bool fromFileQueue)
         {
             return item.Client != null && IsConnected(item.Client) ? item.Client.Socket : null;
         }

@@ -9,15 +9,15 @@ namespace SocketHelper
     /// <summary>
     /// The counterpart of ReceiveDataParser: builds frames ([int32 length][int32 type][uint16 CRC-16 of the content]
     /// [content]) and queues them, each unit preceded by a Cmd_TaskIdentification frame in the same queued block.
-    /// Commands and texts go to queue 1, file chunks to queue 2 (which the transport may drop for a stopped task).
+    /// Commands and texts go to the command queue, file chunks to the file queue (which the transport may drop for a stopped task).
     /// </summary>
     public class SendDataParser
     {
         /// <summary>The largest content of one frame.</summary>
         public const int MaxContentLength = PublicTools._packetmaxlength - PublicTools._packetfixedlength;
 
-        public Action<IClient, string, DatapackType, byte[]> AcPutDataToQueue1;
-        public Action<IClient, string, DatapackType, byte[]> AcPutDataToQueue2;
+        public Action<IClient, string, DatapackType, byte[]> AcPutDataToCommandQueue;
+        public Action<IClient, string, DatapackType, byte[]> AcPutDataToFileQueue;
         /// <summary>(task id, length, time, status text) after file data went out.</summary>
         public Action<string, int, DateTime, string> AcSendFileStatus;
 
@@ -40,7 +40,7 @@ namespace SocketHelper
 
         public void SendCommand(string id, DatapackType type, IClient client, string text)
         {
-            AcPutDataToQueue1?.Invoke(client, id, type, Unit(id, BuildFrame(type, Encoding.UTF8.GetBytes(text ?? ""))));
+            AcPutDataToCommandQueue?.Invoke(client, id, type, Unit(id, BuildFrame(type, Encoding.UTF8.GetBytes(text ?? ""))));
         }
 
         /// <summary>Text chunks and Text_End as one queued block, so no file data can come in between.</summary>
@@ -51,7 +51,7 @@ namespace SocketHelper
             for (int offset = 0; offset < bytes.Length; offset += MaxContentLength)
                 frames.Add(BuildFrame(DatapackType.Text, bytes.Skip(offset).Take(MaxContentLength).ToArray()));
             frames.Add(BuildFrame(DatapackType.Text_End, new byte[0]));
-            AcPutDataToQueue1?.Invoke(client, id, DatapackType.Text, Unit(id, frames.ToArray()));
+            AcPutDataToCommandQueue?.Invoke(client, id, DatapackType.Text, Unit(id, frames.ToArray()));
         }
 
         /// <summary>The file from lastSentLength on, one File frame per queued block, then File_End.</summary>
@@ -65,9 +65,9 @@ namespace SocketHelper
                 var buffer = new byte[MaxContentLength];
                 int read;
                 while ((read = file.Read(buffer, 0, buffer.Length)) > 0)
-                    AcPutDataToQueue2?.Invoke(client, id, DatapackType.File, Unit(id, BuildFrame(DatapackType.File, buffer.Take(read).ToArray())));
+                    AcPutDataToFileQueue?.Invoke(client, id, DatapackType.File, Unit(id, BuildFrame(DatapackType.File, buffer.Take(read).ToArray())));
             }
-            AcPutDataToQueue2?.Invoke(client, id, DatapackType.File_End, Unit(id, BuildFrame(DatapackType.File_End, new byte[0])));
+            AcPutDataToFileQueue?.Invoke(client, id, DatapackType.File_End, Unit(id, BuildFrame(DatapackType.File_End, new byte[0])));
         }
 
         /// <summary>Called by the transport after it wrote a file block; reports the progress.</summary>
