@@ -1,5 +1,5 @@
 // Stand-in for Microsoft.MixedReality.WebRTC (a native Windows library no registry serves), with the members
-// 014_WebRTCFramework calls: an in-process loopback. Two peers in one process find each other through the SDP text
+// WebRTCFramework calls: an in-process loopback. Two peers in one process find each other through the SDP text
 // that travels over the project's own signalling ("id:<peer>" plus one line per transceiver and data channel); once
 // the answer is applied, data-channel bytes and video frames are handed across in memory.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for the maker's signalling server (missing) that 014_WebRTCFramework's clients talk to through
+// Stand-in for the maker's signalling server (missing) that WebRTCFramework's clients talk to through
 // WebRTCFrameworkWebSocket: a WebSocket relay on 127.0.0.1 (handshake and frames done on a TcpListener, since
 // Mono's HttpListener cannot accept WebSockets). A connection is known by the Identity in its first message (From or
 // Client); Join and Leave go to the room's other members, Call and Target to the To client; "HEARTBEAT" is dropped.

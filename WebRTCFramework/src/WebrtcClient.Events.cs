@@ -20,11 +20,11 @@ namespace WebRTCFramework
         public delegate void PeerConnectionConfigurationHandler(object sender, PeerConnectionConfigurationEventArgs args);
         public delegate void SignalingSendMessageHandler(object sender, SignalingSendMessageEventArgs args);
 
-        private ClientInfo ed;
-        private WebrtcDataType ee;
-        private int ef;
-        private int eg;
-        private int eh;
+        private ClientInfo clientInfo;
+        private WebrtcDataType webrtcDataType;
+        private int screenFPS;
+        private int maxConnectionCount;
+        private int dataChannelCount;
 
         private System.Collections.Generic.List<RTCPeerConnection> PeerConnections { get; set; }
 

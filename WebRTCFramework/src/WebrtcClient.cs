@@ -16,11 +16,11 @@ namespace WebRTCFramework
         {
             get
             {
-                return ed;
+                return clientInfo;
             }
             set
             {
-                ed = value;
+                clientInfo = value;
             }
         }
 
@@ -28,11 +28,11 @@ namespace WebRTCFramework
         {
             get
             {
-                return ee;
+                return webrtcDataType;
             }
             set
             {
-                ee = value;
+                webrtcDataType = value;
             }
         }
 
@@ -40,11 +40,11 @@ namespace WebRTCFramework
         {
             get
             {
-                return ef;
+                return screenFPS;
             }
             set
             {
-                ef = value;
+                screenFPS = value;
             }
         }
 
@@ -52,11 +52,11 @@ namespace WebRTCFramework
         {
             get
             {
-                return eg;
+                return maxConnectionCount;
             }
             set
             {
-                eg = value;
+                maxConnectionCount = value;
             }
         }
 
@@ -64,11 +64,11 @@ namespace WebRTCFramework
         {
             get
             {
-                return eh;
+                return dataChannelCount;
             }
             set
             {
-                eh = value;
+                dataChannelCount = value;
             }
         }
 
