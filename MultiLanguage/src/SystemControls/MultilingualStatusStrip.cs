@@ -11,32 +11,32 @@ namespace MultiLanguage.SystemControls
     {
         public void Change(object control, string baseName)
         {
-            StatusStrip MultilingualStatusStrip = (StatusStrip)control;
+            StatusStrip statusStrip = (StatusStrip)control;
         }
 
         public object[] Controls(object control, string baseName)
         {
-            StatusStrip MultilingualStatusStrip = (StatusStrip)control;
+            StatusStrip statusStrip = (StatusStrip)control;
             // An empty strip yields an empty array rather than null.
-            var result = new object[MultilingualStatusStrip.Items.Count];
+            var result = new object[statusStrip.Items.Count];
             for (int i = 0; i < result.Length; i++)
             {
-                result[i] = MultilingualStatusStrip.Items[i];
+                result[i] = statusStrip.Items[i];
             }
             return result;
         }
 
         public List<LanguageItem> LanguageItems(object control, string baseName)
         {
-            StatusStrip MultilingualStatusStrip = (StatusStrip)control;
+            StatusStrip statusStrip = (StatusStrip)control;
             // The strip adds no key of its own; its items supply them.
             return null;
         }
 
         public string Name(object control)
         {
-            StatusStrip MultilingualStatusStrip = (StatusStrip)control;
-            return MultilingualStatusStrip.Name;
+            StatusStrip statusStrip = (StatusStrip)control;
+            return statusStrip.Name;
         }
 
         public bool ExtendBaseName() => false;

@@ -5,31 +5,34 @@ using System.Windows.Forms;
 
 namespace MultiLanguage
 {
-    public class UserControlBase : UserControl, IMultiLanguageForm
+    /// <summary>
+    /// Base window whose texts are translated when it is first shown.
+    /// </summary>
+    public class FormBase : Form, IMultiLanguageForm
     {
-        public UserControlBase()
+
+        public FormBase()
         {
             this.InitializeComponent();
 
-            this.Load += this.UserControlBase_Load;
+            this.Shown += this.FormBase_Shown;
         }
+
         /// <summary>
-        /// Load fires after derived constructors finish, so their child controls exist by then.
-        /// Does nothing until SetLanguage has run once.
+        /// Runs on Shown, not in the constructor, so controls added by derived constructors already
+        /// exist. Does nothing until SetLanguage has run once.
         /// </summary>
-        private void UserControlBase_Load(object sender, EventArgs e)
+        private void FormBase_Shown(object sender, EventArgs e)
         {
-            MultiLanguageManager.Apply("MultiLanguage", (object)this);
+            MultiLanguageManager.Apply("MultiLanguage", this);
         }
 
         private IContainer components = null;
 
-        #region MultiLanguage
-
         public object[] MultiLanguageControls()
         {
-            // The control must stay at index 0, because Apply and BuildFile treat the first entry
-            // as the root of the naming path.
+            // The form must stay at index 0, because Apply and BuildFile treat the first entry as
+            // the root whose name prefixes its children.
             List<object> multilanguagecontrols = new List<object> { this };
             try
             {
@@ -42,7 +45,6 @@ namespace MultiLanguage
             catch (Exception er)
             {
                 MessageBox.Show("MultiLanguageControlsEx error: " + er.Message);
-                // The message is shown and the exception is rethrown, so the caller still fails.
                 throw;
             }
             try
@@ -50,7 +52,7 @@ namespace MultiLanguage
                 List<string> strs = this.MultiLanguageTextList();
                 if (strs != null && strs.Count > 0)
                 {
-                    // Added as one element holding all texts.
+                    // The whole text list goes in as a single element, after the extra controls.
                     multilanguagecontrols.Add(strs);
                 }
             }
@@ -62,6 +64,9 @@ namespace MultiLanguage
             return multilanguagecontrols.ToArray();
         }
 
+        /// <summary>
+        /// Override to return extra objects to translate. Null or an empty array adds nothing.
+        /// </summary>
         protected virtual object[] MultiLanguageControlsEx()
         {
             return null;
@@ -71,9 +76,6 @@ namespace MultiLanguage
         {
             return null;
         }
-
-        #endregion
-        #region 组件设计器生成的代码
 
         /// <summary>
         /// 清理所有正在使用的资源。
@@ -87,22 +89,29 @@ namespace MultiLanguage
             }
             base.Dispose(disposing);
         }
-        #endregion
 
+        #region Windows 窗体设计器生成的代码
+
+        /// <summary>
+        /// 设计器支持所需的方法 - 不要修改
+        /// 使用代码编辑器修改此方法的内容。
+        /// </summary>
         private void InitializeComponent()
         {
             SuspendLayout();
             // 
-            // UserControlBase
+            // FormBase
             // 
             AutoScaleDimensions = new System.Drawing.SizeF(7F, 15F);
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            BackColor = System.Drawing.Color.Transparent;
+            ClientSize = new System.Drawing.Size(770, 490);
             Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 134);
             Margin = new System.Windows.Forms.Padding(4);
-            Name = "UserControlBase";
-            Size = new System.Drawing.Size(175, 188);
+            Name = "FormBase";
+            StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             ResumeLayout(false);
         }
+
+        #endregion
     }
 }

@@ -11,11 +11,11 @@ namespace MultiLanguage.SystemControls
     {
         public void Change(object control, string baseName)
         {
-            ToolStripProgressBar b = (ToolStripProgressBar)control;
+            ToolStripProgressBar item = (ToolStripProgressBar)control;
             // The tooltip is replaced only when GetText returns a non-null translation.
-            string language = MultiLanguageManager.GetText(b.ToolTipText);
+            string language = MultiLanguageManager.GetText(item.ToolTipText);
             if (language != null)
-                b.ToolTipText = language;
+                item.ToolTipText = language;
         }
         public object[] Controls(object control, string baseName)
         {
@@ -23,17 +23,17 @@ namespace MultiLanguage.SystemControls
         }
         public List<LanguageItem> LanguageItems(object control, string baseName)
         {
-            ToolStripProgressBar b = (ToolStripProgressBar)control;
+            ToolStripProgressBar item = (ToolStripProgressBar)control;
             // A single key, e.g. "Form1.progress.ToolTipText".
             return new List<LanguageItem>()
             {
-                new LanguageItem(baseName + "." + b.Name + ".ToolTipText", b.ToolTipText)
+                new LanguageItem(baseName + "." + item.Name + ".ToolTipText", item.ToolTipText)
             };
         }
         public string Name(object control)
         {
-            ToolStripProgressBar b = (ToolStripProgressBar)control;
-            return b.Name;
+            ToolStripProgressBar item = (ToolStripProgressBar)control;
+            return item.Name;
         }
         public bool ExtendBaseName()
         {

@@ -11,15 +11,15 @@ namespace MultiLanguage.SystemControls
     {
         public void Change(object control, string baseName)
         {
-            ToolStripButton b = (ToolStripButton)control;
-            string language = MultiLanguageManager.GetText(b.Text);
+            ToolStripButton item = (ToolStripButton)control;
+            string language = MultiLanguageManager.GetText(item.Text);
             if (language != null)
-                b.Text = language;
+                item.Text = language;
             // The tooltip is looked up on its own, so a missing translation for one text leaves
             // the other unaffected.
-            language = MultiLanguageManager.GetText(b.ToolTipText);
+            language = MultiLanguageManager.GetText(item.ToolTipText);
             if (language != null)
-                b.ToolTipText = language;
+                item.ToolTipText = language;
         }
         public object[] Controls(object control, string baseName)
         {
@@ -27,18 +27,18 @@ namespace MultiLanguage.SystemControls
         }
         public List<LanguageItem> LanguageItems(object control, string baseName)
             {
-            ToolStripButton b = (ToolStripButton)control;
+            ToolStripButton item = (ToolStripButton)control;
             // Two keys per button, e.g. "Form1.btnOpen.Text" and "Form1.btnOpen.ToolTipText".
             return new List<LanguageItem>()
             {
-                new LanguageItem(baseName + "." + b.Name + ".Text", b.Text),
-                new LanguageItem(baseName + "." + b.Name + ".ToolTipText", b.ToolTipText)
+                new LanguageItem(baseName + "." + item.Name + ".Text", item.Text),
+                new LanguageItem(baseName + "." + item.Name + ".ToolTipText", item.ToolTipText)
             };
         }
         public string Name(object control)
         {
-            ToolStripButton b = (ToolStripButton)control;
-            return b.Name;
+            ToolStripButton item = (ToolStripButton)control;
+            return item.Name;
         }
         public bool ExtendBaseName()
         {

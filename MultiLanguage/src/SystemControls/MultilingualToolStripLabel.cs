@@ -11,14 +11,14 @@ namespace MultiLanguage.SystemControls
     {
         public void Change(object control, string baseName)
         {
-            ToolStripLabel b = (ToolStripLabel)control;
-            string language = MultiLanguageManager.GetText(b.Text);
+            ToolStripLabel item = (ToolStripLabel)control;
+            string language = MultiLanguageManager.GetText(item.Text);
             if (language != null)
-                b.Text = language;
+                item.Text = language;
             // A missing tooltip translation keeps the current tooltip while Text may still change.
-            language = MultiLanguageManager.GetText(b.ToolTipText);
+            language = MultiLanguageManager.GetText(item.ToolTipText);
             if (language != null)
-                b.ToolTipText = language;
+                item.ToolTipText = language;
         }
         public object[] Controls(object control, string baseName)
         {
@@ -26,19 +26,19 @@ namespace MultiLanguage.SystemControls
         }
         public List<LanguageItem> LanguageItems(object control, string baseName)
         {
-            ToolStripLabel b = (ToolStripLabel)control;
+            ToolStripLabel item = (ToolStripLabel)control;
             // Two items per label, e.g. "Form1.lbl.Text" and "Form1.lbl.ToolTipText" when baseName
             // is "Form1".
             return new List<LanguageItem>()
             {
-                new LanguageItem(baseName + "." + b.Name + ".Text", b.Text),
-                new LanguageItem(baseName + "." + b.Name + ".ToolTipText", b.ToolTipText)
+                new LanguageItem(baseName + "." + item.Name + ".Text", item.Text),
+                new LanguageItem(baseName + "." + item.Name + ".ToolTipText", item.ToolTipText)
             };
         }
         public string Name(object control)
         {
-            ToolStripLabel b = (ToolStripLabel)control;
-            return b.Name;
+            ToolStripLabel item = (ToolStripLabel)control;
+            return item.Name;
         }
         public bool ExtendBaseName()
         {

@@ -11,14 +11,14 @@ namespace MultiLanguage.SystemControls
     {
         public void Change(object control, string baseName)
         {
-            ToolStripMenuItem b = (ToolStripMenuItem)control;
-            string language = MultiLanguageManager.GetText(b.Text);
+            ToolStripMenuItem item = (ToolStripMenuItem)control;
+            string language = MultiLanguageManager.GetText(item.Text);
             if (language != null)
-                b.Text = language;
+                item.Text = language;
             // Tooltip lookup is independent; a null result leaves it untouched.
-            language = MultiLanguageManager.GetText(b.ToolTipText);
+            language = MultiLanguageManager.GetText(item.ToolTipText);
             if (language != null)
-                b.ToolTipText = language;
+                item.ToolTipText = language;
         }
         public object[] Controls(object control, string baseName)
         {
@@ -34,19 +34,19 @@ namespace MultiLanguage.SystemControls
         }
         public List<LanguageItem> LanguageItems(object control, string baseName)
         {
-            ToolStripMenuItem b = (ToolStripMenuItem)control;
+            ToolStripMenuItem item = (ToolStripMenuItem)control;
             // Keys use the item's Name, so two items sharing a name under the same baseName get
             // identical keys.
             return new List<LanguageItem>()
             {
-                new LanguageItem(baseName + "." + b.Name + ".Text", b.Text),
-                new LanguageItem(baseName + "." + b.Name + ".ToolTipText", b.ToolTipText)
+                new LanguageItem(baseName + "." + item.Name + ".Text", item.Text),
+                new LanguageItem(baseName + "." + item.Name + ".ToolTipText", item.ToolTipText)
             };
         }
         public string Name(object control)
         {
-            ToolStripMenuItem b = (ToolStripMenuItem)control;
-            return b.Name;
+            ToolStripMenuItem item = (ToolStripMenuItem)control;
+            return item.Name;
         }
         public bool ExtendBaseName()
         {

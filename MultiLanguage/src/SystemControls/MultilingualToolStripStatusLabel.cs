@@ -11,14 +11,14 @@ namespace MultiLanguage.SystemControls
     {
         public void Change(object control, string baseName)
         {
-            ToolStripStatusLabel b = (ToolStripStatusLabel)control;
-            string language = MultiLanguageManager.GetText(b.Text);
+            ToolStripStatusLabel item = (ToolStripStatusLabel)control;
+            string language = MultiLanguageManager.GetText(item.Text);
             if (language != null)
-                b.Text = language;
+                item.Text = language;
             // A null from GetText leaves the tooltip as it is.
-            language = MultiLanguageManager.GetText(b.ToolTipText);
+            language = MultiLanguageManager.GetText(item.ToolTipText);
             if (language != null)
-                b.ToolTipText = language;
+                item.ToolTipText = language;
         }
         public object[] Controls(object control, string baseName)
         {
@@ -26,19 +26,19 @@ namespace MultiLanguage.SystemControls
         }
         public List<LanguageItem> LanguageItems(object control, string baseName)
         {
-            ToolStripStatusLabel b = (ToolStripStatusLabel)control;
+            ToolStripStatusLabel item = (ToolStripStatusLabel)control;
             // Yields e.g. "Form1.status.Text" and "Form1.status.ToolTipText" under baseName
             // "Form1".
             return new List<LanguageItem>()
             {
-                new LanguageItem(baseName + "." + b.Name + ".Text", b.Text),
-                new LanguageItem(baseName + "." + b.Name + ".ToolTipText", b.ToolTipText)
+                new LanguageItem(baseName + "." + item.Name + ".Text", item.Text),
+                new LanguageItem(baseName + "." + item.Name + ".ToolTipText", item.ToolTipText)
             };
         }
         public string Name(object control)
         {
-            ToolStripStatusLabel b = (ToolStripStatusLabel)control;
-            return b.Name;
+            ToolStripStatusLabel item = (ToolStripStatusLabel)control;
+            return item.Name;
         }
         public bool ExtendBaseName()
         {

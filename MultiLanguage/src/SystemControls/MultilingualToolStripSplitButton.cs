@@ -11,14 +11,14 @@ namespace MultiLanguage.SystemControls
     {
         public void Change(object control, string baseName)
         {
-            ToolStripSplitButton b = (ToolStripSplitButton)control;
-            string language = MultiLanguageManager.GetText(b.Text);
+            ToolStripSplitButton item = (ToolStripSplitButton)control;
+            string language = MultiLanguageManager.GetText(item.Text);
             if (language != null)
-                b.Text = language;
+                item.Text = language;
             // Separate lookup; a null result keeps the existing tooltip.
-            language = MultiLanguageManager.GetText(b.ToolTipText);
+            language = MultiLanguageManager.GetText(item.ToolTipText);
             if (language != null)
-                b.ToolTipText = language;
+                item.ToolTipText = language;
         }
         public object[] Controls(object control, string baseName)
         {
@@ -34,19 +34,19 @@ namespace MultiLanguage.SystemControls
         }
         public List<LanguageItem> LanguageItems(object control, string baseName)
         {
-            ToolStripSplitButton b = (ToolStripSplitButton)control;
+            ToolStripSplitButton item = (ToolStripSplitButton)control;
             // Keys follow the pattern baseName.Name.Text and baseName.Name.ToolTipText, e.g.
             // "Form1.split.Text".
             return new List<LanguageItem>()
             {
-                new LanguageItem(baseName + "." + b.Name + ".Text", b.Text),
-                new LanguageItem(baseName + "." + b.Name + ".ToolTipText", b.ToolTipText)
+                new LanguageItem(baseName + "." + item.Name + ".Text", item.Text),
+                new LanguageItem(baseName + "." + item.Name + ".ToolTipText", item.ToolTipText)
             };
         }
         public string Name(object control)
         {
-            ToolStripSplitButton b = (ToolStripSplitButton)control;
-            return b.Name;
+            ToolStripSplitButton item = (ToolStripSplitButton)control;
+            return item.Name;
         }
         public bool ExtendBaseName()
         {

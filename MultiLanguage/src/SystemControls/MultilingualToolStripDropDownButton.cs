@@ -11,14 +11,14 @@ namespace MultiLanguage.SystemControls
     {
         public void Change(object control, string baseName)
         {
-            ToolStripDropDownButton b = (ToolStripDropDownButton)control;
-            string language = MultiLanguageManager.GetText(b.Text);
+            ToolStripDropDownButton item = (ToolStripDropDownButton)control;
+            string language = MultiLanguageManager.GetText(item.Text);
             if (language != null)
-                b.Text = language;
+                item.Text = language;
             // The tooltip is looked up separately; a null result keeps the old tooltip.
-            language = MultiLanguageManager.GetText(b.ToolTipText);
+            language = MultiLanguageManager.GetText(item.ToolTipText);
             if (language != null)
-                b.ToolTipText = language;
+                item.ToolTipText = language;
         }
         public object[] Controls(object control, string baseName)
         {
@@ -34,19 +34,19 @@ namespace MultiLanguage.SystemControls
         }
         public List<LanguageItem> LanguageItems(object control, string baseName)
         {
-            ToolStripDropDownButton b = (ToolStripDropDownButton)control;
+            ToolStripDropDownButton item = (ToolStripDropDownButton)control;
             // Keys follow the pattern baseName.Name.Text and baseName.Name.ToolTipText, e.g.
             // "Form1.ddb.Text".
             return new List<LanguageItem>()
             {
-            new LanguageItem(baseName + "." + b.Name + ".Text", b.Text),
-            new LanguageItem(baseName + "." + b.Name + ".ToolTipText", b.ToolTipText)
+            new LanguageItem(baseName + "." + item.Name + ".Text", item.Text),
+            new LanguageItem(baseName + "." + item.Name + ".ToolTipText", item.ToolTipText)
             };
         }
         public string Name(object control)
         {
-            ToolStripDropDownButton b = (ToolStripDropDownButton)control;
-            return b.Name;
+            ToolStripDropDownButton item = (ToolStripDropDownButton)control;
+            return item.Name;
         }
         public bool ExtendBaseName()
         {
