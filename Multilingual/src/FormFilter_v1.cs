@@ -288,8 +288,8 @@ namespace Multilingual {
             // The handler detaches itself, so the save runs once and the form no longer references
             // this object through the event.
             form.FormClosed -= form_FormClosed;
-            // State 0 is Normal. Only then is the live size worth saving.
-            if ((int)form.WindowState != 0)
+            // Only in the Normal state is the live size worth saving.
+            if (form.WindowState != FormWindowState.Normal)
                 File.WriteAllText(Path,Width.ToString() + "\r\n" + Height.ToString() + "\r\n" + ((int)form.WindowState).ToString(),Encoding.UTF8);
             else
                 File.WriteAllText(Path,form.Width.ToString() + "\r\n" + form.Height.ToString() + "\r\n" + ((int)form.WindowState).ToString(),Encoding.UTF8);
@@ -297,7 +297,7 @@ namespace Multilingual {
 
         // 窗口关闭，保存窗口大小和状态
         private void form_FormClosing(object sender,FormClosingEventArgs e) {
-            if ((int)form.WindowState != 0)
+            if (form.WindowState != FormWindowState.Normal)
                 File.WriteAllText(Path,Width.ToString() + "\r\n" + Height.ToString() + "\r\n" + ((int)form.WindowState).ToString(),Encoding.UTF8);
             else
                 File.WriteAllText(Path,form.Width.ToString() + "\r\n" + form.Height.ToString() + "\r\n" + ((int)form.WindowState).ToString(),Encoding.UTF8);
