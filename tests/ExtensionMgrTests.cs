@@ -71,7 +71,7 @@ namespace Tests
         {
             var configs = Path.Combine(Base, "Configs");
             Directory.CreateDirectory(configs);
-            foreach (var file in Directory.GetFiles(Path.GetDirectoryName(MailServer.Repo("010_BeldaNixExtensionMgr/Extension/Configs/center.json"))))
+            foreach (var file in Directory.GetFiles(Path.GetDirectoryName(MailServer.Repo("BeldaNix.ExtensionMgr/Extension/Configs/center.json"))))
                 File.Copy(file, Path.Combine(configs, Path.GetFileName(file)), true);
             File.WriteAllText(Path.Combine(configs, "center.json"), JsonConvert.SerializeObject(center));
             Sync = sync;

@@ -1,5 +1,5 @@
 // Stand-in for the AntdUI WinForms control library (no registry serves it), with only the types and members
-// that MultiLanguage4AntdUI and 010_BeldaNixExtensionMgr use. Each control derives from the nearest
+// that MultiLanguage4AntdUI and BeldaNix.ExtensionMgr use. Each control derives from the nearest
 // System.Windows.Forms control and shows its Text (and its items' texts), so a window made of them is readable.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the Chrome Web Store's detail pages and its CRX download service, which 010_BeldaNixExtensionMgr
+// Stand-in for the Chrome Web Store's detail pages and its CRX download service, which BeldaNix.ExtensionMgr
 // reaches at fixed https addresses: it is a proxy on 127.0.0.1 that answers CONNECT with TLS under a certificate made
 // for the run. It serves the extensions unpacked under one folder, one sub-folder per extension id: a detail page
 // with the og: meta tags taken from the extension's manifest.json, its icon, and a CRX3 file packed from the folder.

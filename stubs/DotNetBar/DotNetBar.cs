@@ -1,5 +1,5 @@
 // Stand-in for DevComponents DotNetBar (a commercial WinForms library no registry serves), with only the types and
-// members 010_BeldaNixExtensionMgr uses. CheckBoxX keeps the library's order of events: a click raises a cancellable
+// members BeldaNix.ExtensionMgr uses. CheckBoxX keeps the library's order of events: a click raises a cancellable
 // CheckedChanging while Checked still holds the old value, then toggles and raises CheckedChanged.
 using System;
 using System.Drawing;
