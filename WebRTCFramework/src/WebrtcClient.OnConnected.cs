@@ -160,21 +160,21 @@ namespace WebRTCFramework
                 // cleared so a second close does not dispose it again.
                 if (trackScreen != null)
                 {
-                    ((LocalMediaTrack)trackScreen).Dispose();
+                    trackScreen.Dispose();
                     trackScreen = null;
                     MediaTrackSourceCenter.MediaTrackSourceScreen.Dispose();
                 }
 
                 if (trackCamera != null)
                 {
-                    ((LocalMediaTrack)trackCamera).Dispose();
+                    trackCamera.Dispose();
                     trackCamera = null;
                     MediaTrackSourceCenter.MediaTrackSourceCamera.Dispose();
                 }
 
                 if (trackAudio != null)
                 {
-                    ((LocalMediaTrack)trackAudio).Dispose();
+                    trackAudio.Dispose();
                     trackAudio = null;
                     MediaTrackSourceCenter.MediaTrackSourceAudio.Dispose();
                 }
@@ -184,7 +184,7 @@ namespace WebRTCFramework
                 {
                     try
                     {
-                        ((LocalMediaTrack)track).Dispose();
+                        track.Dispose();
                     }
                     catch (Exception e)
                     {
@@ -194,7 +194,7 @@ namespace WebRTCFramework
                 {
                     try
                     {
-                        ((LocalMediaTrack)track).Dispose();
+                        track.Dispose();
                     }
                     catch (Exception e)
                     {

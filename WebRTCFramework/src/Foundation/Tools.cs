@@ -160,9 +160,9 @@ namespace WebRTCFramework.Foundation
                 errorMsg.AppendLine("【内部异常堆栈跟踪】：" + ex.InnerException.StackTrace);
             }
 
-            if ((ex) is AggregateException)
+            if (ex is AggregateException aggregateException)
             {
-                ReadOnlyCollection<Exception> innerExceptions = ((AggregateException)ex).InnerExceptions;
+                ReadOnlyCollection<Exception> innerExceptions = aggregateException.InnerExceptions;
                 for (int i = 0; i < innerExceptions.Count; i++)
                 {
                     Exception innerException = innerExceptions[i];
