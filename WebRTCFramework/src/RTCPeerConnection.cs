@@ -21,9 +21,6 @@ namespace WebRTCFramework
         private WebrtcDataType _disabledDataTypeOther;
         private int _screenFPS;
         private bool _isClosed;
-        private ClosingEventHandler _onClosing;
-        private ClosedEventHandler _onClosed;
-        private DataChannelStateChangeHandler _onDataChannelStateChange;
 
         public RoomInfo Room
         {
@@ -96,86 +93,11 @@ namespace WebRTCFramework
             set => _isClosed = value;
         }
 
-        public event ClosingEventHandler OnClosing
-        {
-            add
-            {
-                // This is a lock-free subscribe. The combined delegate is swapped in with
-                // CompareExchange and the swap is retried if another thread changed the field
-                // meanwhile, so no concurrent subscription is lost.
-                ClosingEventHandler handler2;
-                var handler = _onClosing;
-                do
-                {
-                    handler2 = handler;
-                    var handler3 = (ClosingEventHandler) Delegate.Combine(handler2, value);
-                    handler = Interlocked.CompareExchange(ref _onClosing, handler3, handler2);
-                } while (handler != handler2);
-            }
-            remove
-            {
-                ClosingEventHandler handler2;
-                var handler = _onClosing;
-                do
-                {
-                    handler2 = handler;
-                    var handler3 = (ClosingEventHandler) Delegate.Remove(handler2, value);
-                    handler = Interlocked.CompareExchange(ref _onClosing, handler3, handler2);
-                } while (handler != handler2);
-            }
-        }
+        public event ClosingEventHandler OnClosing;
 
-        public event ClosedEventHandler OnClosed
-        {
-            add
-            {
-                ClosedEventHandler handler2;
-                var handler = _onClosed;
-                do
-                {
-                    handler2 = handler;
-                    var handler3 = (ClosedEventHandler) Delegate.Combine(handler2, value);
-                    handler = Interlocked.CompareExchange(ref _onClosed, handler3, handler2);
-                } while (handler != handler2);
-            }
-            remove
-            {
-                ClosedEventHandler handler2;
-                var handler = _onClosed;
-                do
-                {
-                    handler2 = handler;
-                    var handler3 = (ClosedEventHandler) Delegate.Remove(handler2, value);
-                    handler = Interlocked.CompareExchange(ref _onClosed, handler3, handler2);
-                } while (handler != handler2);
-            }
-        }
+        public event ClosedEventHandler OnClosed;
 
-        public event DataChannelStateChangeHandler OnDataChannelStateChange
-        {
-            add
-            {
-                DataChannelStateChangeHandler handler2;
-                var handler = _onDataChannelStateChange;
-                do
-                {
-                    handler2 = handler;
-                    var handler3 = (DataChannelStateChangeHandler) Delegate.Combine(handler2, value);
-                    handler = Interlocked.CompareExchange(ref _onDataChannelStateChange, handler3, handler2);
-                } while (handler != handler2);
-            }
-            remove
-            {
-                DataChannelStateChangeHandler handler2;
-                var handler = _onDataChannelStateChange;
-                do
-                {
-                    handler2 = handler;
-                    var handler3 = (DataChannelStateChangeHandler) Delegate.Remove(handler2, value);
-                    handler = Interlocked.CompareExchange(ref _onDataChannelStateChange, handler3, handler2);
-                } while (handler != handler2);
-            }
-        }
+        public event DataChannelStateChangeHandler OnDataChannelStateChange;
 
         public RTCPeerConnection(PeerConnection peerConnection, RoomInfo room, ClientInfo from, ClientInfo to,
             ClientType clientType)
@@ -200,7 +122,7 @@ namespace WebRTCFramework
 
             // The handler receives the changed channel both when it is added and when it is
             // removed. It must inspect the channel or the list to tell which happened.
-            _onDataChannelStateChange?.Invoke(dataChannel);
+            OnDataChannelStateChange?.Invoke(dataChannel);
         }
 
         internal void RemoveDataChannel(RTCDataChannel dataChannel)
@@ -210,7 +132,7 @@ namespace WebRTCFramework
                 RTCDataChannels.Remove(dataChannel);
             }
 
-            _onDataChannelStateChange?.Invoke(dataChannel);
+            OnDataChannelStateChange?.Invoke(dataChannel);
         }
 
         public List<RTCDataChannel> GetRTCDataChannels()
@@ -249,24 +171,21 @@ namespace WebRTCFramework
 
             IsClosed = true;
 
-            // Handlers are copied to locals before invoking so that a concurrent unsubscribe
-            // cannot null the field between the check and the call. Closing handlers run while the
-            // data channels are still listed, and Closed handlers run after the list is cleared.
-            var action1 = _onClosing;
-            action1?.Invoke(this);
+            // Closing handlers run while the data channels are still listed, and Closed handlers
+            // run after the list is cleared.
+            OnClosing?.Invoke(this);
 
             lock (((ICollection) RTCDataChannels).SyncRoot)
             {
                 RTCDataChannels.Clear();
             }
 
-            var action2 = _onClosed;
-            action2?.Invoke(this);
+            OnClosed?.Invoke(this);
 
             // Closing and Closed subscribers are dropped after firing so they are never raised
             // twice. The data channel state handler is kept.
-            _onClosing = null;
-            _onClosed = null;
+            OnClosing = null;
+            OnClosed = null;
         }
 
         public bool CheckDataTypeDisabled(WebrtcDataType webrtcDataType)
